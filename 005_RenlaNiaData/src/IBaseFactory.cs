@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace RenlaNia.Data
+{
+    public interface IBaseFactory<TObj, TBuilder> where TBuilder : IBaseBuilder<TObj>
+    {
+        void AddBuilder(TBuilder builder);
+
+        void AddBuilder(TBuilder builder, bool repalce);
+
+        TBuilder GetBuilder(string type);
+
+        TObj Create(string type);
+
+        TObj Create(string type, object[] constructorValues);
+
+        System.Collections.Generic.ICollection<TBuilder> GetAllBulders();
+
+        System.Collections.Generic.ICollection<string> GetAllBulderTypes();
+    }
+}
