@@ -26,7 +26,7 @@ namespace RenlaNia.Data
 
         private static Type GetTypeFromAssembly(string AssemblyFile, Type TypeToGet)
         {
-            string AssemblyName = AssemblyFile.Substring(AssemblyFile.LastIndexOf("\\") + 1);
+            string AssemblyName = AssemblyFile.Substring(AssemblyFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             AssemblyName = AssemblyName.Substring(0, AssemblyName.Length - 4) ;
 
             // Load the files as Assembly

@@ -2,6 +2,19 @@ using System;
 
 namespace RenlaNia.Data
 {
+    // Stopped and Disconnected are Idle; Playing (Shoutcast), Streaming (Wma) and Ripping (Wmv) are Started.
+    public enum RenlaNiaRipperState { Idle, ShuttingDown, Connecting, Connected, Disconnect, Reconnect, Buffering, Started, Running,
+        Disposed, Dead, ConnectingDone, ReadyForPlaying, Opened,
+        Stopped = Idle, Disconnected = Idle, Playing = Started, Streaming = Started, Ripping = Started }
+
+
+    public delegate void OnMetadataChangedHandler(object sender, MetadataChangeEventArgs e);
+    public delegate void OnErrorHandler(object sender,ErrorEventArgs e);
+    public delegate void OnStateChangedHandler(object sender, StateChangedEventArgs e);
+    public delegate void LogFunction(object sender, string log);
+    public delegate void OnBitrateHandler(object sender, int[] bitrate);
+    
+
     public interface IRenlaNiaRipper
     {
         #region Public fields
@@ -45,7 +58,7 @@ namespace RenlaNia.Data
 
         StreamerInfo Info { get; set; }
 
-        RenlaNiaRipperState State { get; }
+        RenlaNiaRipperState State { get; set; }
 
         TimeSpan Uptime { get; }
 
@@ -53,4 +66,7 @@ namespace RenlaNia.Data
 
         int Bitrate { get; }
     }
+
+
+    public delegate void RipperAdded(IRenlaNiaRipper ripper);
 }

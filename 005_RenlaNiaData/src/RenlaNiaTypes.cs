@@ -3,7 +3,7 @@ using System.Text;
 
 namespace RenlaNia.Data{
     public enum RenlaNiaCuttingStrategy { Time, HourTime, FileSize }
-    public enum RenlaNiaErrorType { Disconnect, DiskFull, Unknown }
+    public enum RenlaNiaErrorType { Disconnect, DiskFull, Unknown, WriteError, Windows }
     public enum RenlaNiaCodecInfoType { Audio = 0x0, Video = 0x1, Unknown = 0xffffff }
 
     public struct RenlaNiaCodecInfo 

@@ -337,7 +337,7 @@ namespace RenlaNia.Ripper.Shoutcast
 					metadataLength -= 1;
 					if (metadataLength == 0)
 					{
-						logOut.WriteLine(FormatDateTime(ripStart) + ": " + metadataHeader);
+						logOut.WriteLine(FormatDateTime(DateTime.Now) + ": " + metadataHeader);
 						logOut.Flush();
 						FireOnLog(metadataHeader.Split(new char[] { '\0' })[0]);
 						metadataHeader = "";

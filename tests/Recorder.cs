@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using RenlaNia.CuttingStrategy;
+using RenlaNia.Data;
+
+namespace RenlaNia.Tests
+{
+    /// <summary>
+    /// Joins the rippers as the window does (strategies, a ConnectionMonitor for each added
+    /// ripper, StreamerInfoManager.Load) and runs the stand-in stream server on a free port.
+    /// </summary>
+    public class Recorder : IDisposable
+    {
+        static bool _strategies;
+        // The code appends its file names to its base folder, which the test host gives without a
+        // closing separator: its Rippers.xml and CopyQue.xml land beside tests/bin.
+        public static readonly string Config = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly string Folder = Path.Combine(Config, "recordings") + "/";
+        public readonly List<string> MonitorLog = new List<string>();
+        public readonly byte[] Source = new byte[32000];
+        public readonly Process Server;
+        public readonly int Port;
+
+        public static void InitializeStrategies()
+        {
+            lock (typeof(Recorder))
+            {
+                if (!_strategies)
+                    CuttingStrategyManager.Initialize();
+                _strategies = true;
+            }
+        }
+
+        public Recorder()
+        {
+            InitializeStrategies();
+            File.Delete(Config + "Rippers.xml");
+            File.Delete(Config + "CopyQue.xml");
+            StreamerInfoManager.SetRipperAddedDelegate(delegate(IRenlaNiaRipper ripper)
+            {
+                IRenlaNiaConnectionMonitor monitor = new ConnectionMonitor.ConnectionMonitor();
+                monitor.Open();
+                monitor.Log += delegate(object sender, string log) { lock (MonitorLog) MonitorLog.Add(log); };
+                monitor.Ripper = ripper;
+            });
+            StreamerInfoManager.Load();
+
+            new Random(7).NextBytes(Source);
+            Directory.CreateDirectory(Folder);
+            File.WriteAllBytes(Folder + "source.mp3", Source);
+            Port = FreePort();
+            Server = StartServer(Port + " " + Folder + "source.mp3 128");
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public static Process StartServer(string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", Path.Combine(Config, "StreamServer.exe") + " " + arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            Process server = Process.Start(info);
+            server.StandardOutput.ReadLine();
+            return server;
+        }
+
+        public static string NewFolder(string name)
+        {
+            string folder = Folder + name + "/";
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        public IRenlaNiaRipper Add(string name, string typeName, string url, string output, string temp, string strategy, params object[] strategyParams)
+        {
+            StreamerInfo info = new StreamerInfo();
+            info.Name = name;
+            info.TypeName = typeName;
+            info.URL = url;
+            info.OutputDirectory = output;
+            info.TempDirectory = temp;
+            info.ArchiveLifeTime = 7;
+            info.CuttingStrategyType = strategy;
+            info.CuttingStrategyParams = strategyParams;
+            StreamerInfoManager.AddNew(info);
+            return StreamerInfoManager.Rippers[StreamerInfoManager.Rippers.Count - 1];
+        }
+
+        public static void WaitFor(Func<bool> condition, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+                Thread.Sleep(100);
+        }
+
+        public static void Signal(Process process, string signal)
+        {
+            Process.Start("kill", "-" + signal + " " + process.Id).WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Server.Kill();
+        }
+    }
+}

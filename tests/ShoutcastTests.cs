@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Serialization;
+using RenlaNia.Data;
+using Xunit;
+
+namespace RenlaNia.Tests
+{
+    public class ShoutcastTests : IClassFixture<Recorder>
+    {
+        readonly Recorder _recorder;
+        readonly string _url;
+
+        public ShoutcastTests(Recorder recorder)
+        {
+            _recorder = recorder;
+            _url = "http://127.0.0.1:" + recorder.Port + "/";
+        }
+
+        static string[] Recordings(string folder)
+        {
+            return Directory.GetFiles(folder, "*.mp3").Select(Path.GetFileName).OrderBy(f => f).ToArray();
+        }
+
+        static string[] Durations(string folder)
+        {
+            string file = folder + "durations.vpr";
+            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+        }
+
+        void RecordAndStop(IRenlaNiaRipper ripper, string folder, int files)
+        {
+            ripper.Start();
+            Recorder.WaitFor(() => Recordings(folder).Length > files, 15);
+            ripper.Stop();
+            Recorder.WaitFor(() => !ripper.IsStarted, 5);
+        }
+
+        [Fact]
+        public void RipperTypesAreFoundAndSavedRippersLoadAgain()
+        {
+            Assert.Contains(StreamerInfoManager.RipperTypes, t => t.Name == "Shoutcast");
+
+            _recorder.Add("saved", "Shoutcast", _url, "/tmp/saved/", "", "CuttingStrategyPeriod", "Minutes", 15);
+            string file = Recorder.Config + "Rippers.xml";
+            Recorder.WaitFor(() => File.Exists(file) && File.ReadAllText(file).Contains("saved"), 5);
+
+            StreamerInfoManager.Load();
+            IRenlaNiaRipper loaded = StreamerInfoManager.Rippers.Single(r => r.Name == "saved");
+            Assert.Equal("Shoutcast Ripper", loaded.Type);
+            Assert.Equal(_url, loaded.Info.URL);
+            Assert.Equal(new object[] { "Minutes", 15 }, loaded.Info.CuttingStrategyParams);
+        }
+
+        [Fact]
+        public void RecordsTheStreamWithoutMetadataIntoFilesCutByLength()
+        {
+            string output = Recorder.NewFolder("recorded");
+            File.WriteAllText(output + "durations.vpr", "00004-20261201000000.mp3,     1000\r\n");
+            IRenlaNiaRipper ripper = _recorder.Add("recorded", "Shoutcast", _url, output, "", "CuttingStrategyLength", 1);
+
+            RecordAndStop(ripper, output, 3);
+
+            string[] files = Recordings(output);
+            for (int i = 0; i < files.Length; i++)
+                Assert.Matches("^" + (5 + i).ToString("00000") + @"-\d{14}\.mp3$", files[i]);
+
+            byte[] audio = files.SelectMany(f => File.ReadAllBytes(output + f)).ToArray();
+            for (int i = 0; i < audio.Length; i++)
+                Assert.True(audio[i] == _recorder.Source[i % _recorder.Source.Length], "byte " + i + " is not the source's");
+            foreach (string f in files.Take(files.Length - 1))
+                Assert.InRange(new FileInfo(output + f).Length, 16000, 16000 + 8192);
+
+            string[] durations = Durations(output);
+            Assert.Equal(files.Length + 1, durations.Length);
+            for (int i = 0; i < files.Length; i++)
+                Assert.Equal(files[i] + ",     " + new FileInfo(output + files[i]).Length / 16, durations[i + 1]);
+
+            string log = File.ReadAllText(output + "ripping.log");
+            Assert.Contains("[icy-br]: 128", log);
+            Assert.Matches(@"\d{4}-\d\d-\d\d \d\d-\d\d-\d\d \d{3}: StreamTitle='source.mp3 #2';", log);
+        }
+
+        [Fact]
+        public void TempFilesAreMovedToTheOutputAndExpiredOnesDeleted()
+        {
+            string output = Recorder.NewFolder("moved");
+            string temp = Recorder.NewFolder("moving");
+            File.WriteAllText(output + "00000-20000101000000.mp3", "expired");
+            File.WriteAllText(output + "00001-" + DateTime.Now.AddDays(-6).ToString("yyyyMMddHHmmss") + ".mp3", "kept");
+            IRenlaNiaRipper ripper = _recorder.Add("moved", "Shoutcast", _url, output, temp, "CuttingStrategyLength", 1);
+
+            RecordAndStop(ripper, temp, 2);
+            Recorder.WaitFor(() => Recordings(temp).Length == 0 && Durations(output).Length >= 3, 15);
+
+            Assert.Empty(Recordings(temp));
+            Assert.True(File.Exists(temp + "ripping.log"));
+            string[] files = Recordings(output);
+            Assert.DoesNotContain("00000-20000101000000.mp3", files);
+            Assert.Contains(files, f => f.StartsWith("00001-"));
+            string[] durations = Durations(output);
+            Assert.InRange(durations.Length, 3, files.Length - 1);
+            foreach (string entry in durations)
+                Assert.Contains(entry.Substring(0, 24), files);
+        }
+
+        [Fact]
+        public void MonitorRestartsARipperWhoseStreamStalls()
+        {
+            string output = Recorder.NewFolder("stalled");
+            IRenlaNiaRipper ripper = _recorder.Add("stalled", "Shoutcast", _url, output, "", "CuttingStrategyLength", 600);
+            ripper.Start();
+            Recorder.WaitFor(() => Recordings(output).Length == 1, 5);
+
+            Recorder.Signal(_recorder.Server, "STOP");
+            Recorder.WaitFor(() => Durations(output).Length == 1, 15);
+            Recorder.Signal(_recorder.Server, "CONT");
+            Recorder.WaitFor(() => Recordings(output).Length == 2, 40);
+            Recorder.WaitFor(() => new FileInfo(output + Recordings(output).Last()).Length > 16000, 5);
+            bool recording = ripper.IsStarted;
+            ripper.Stop();
+
+            Assert.Contains("Connection monitor trying to reconnect stalled, 0 time(s)", _recorder.MonitorLog);
+            Assert.Equal(2, Recordings(output).Length);
+            Assert.True(recording);
+        }
+    }
+}
