@@ -18,7 +18,6 @@ using System.Security.Cryptography;
 using Microsoft.Win32;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraGrid.Views.Grid;
 using System.IO;
 using System.Reflection;
