@@ -42,7 +42,7 @@ namespace RenlaNia.Tests
             Assert.False(length.ShouldCut);
             Assert.False(size.ShouldCut);
 
-            WaitForNextSecond();
+            Thread.Sleep(1100);
             Assert.True(period.ShouldCut);
             Assert.True(length.ShouldCut);
             Assert.True(size.ShouldCut);

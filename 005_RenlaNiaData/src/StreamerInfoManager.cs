@@ -262,6 +262,8 @@ namespace RenlaNia.Data
             // never do this on main thread
             Thread saveDeamon = new Thread(delegate()
             {
+                // one save at a time, of a copy of the list: adding or removing several rippers starts several saves
+                Monitor.Enter(_saveLock);
                 string appData = AppDomain.CurrentDomain.BaseDirectory;
 
                 if (!Directory.Exists(appData))
@@ -278,7 +280,7 @@ namespace RenlaNia.Data
 
                     StreamerInfoList infos = new StreamerInfoList();
 
-                    foreach (IRenlaNiaRipper ripper in _rippers)
+                    foreach (IRenlaNiaRipper ripper in _rippers.ToArray())
                     {
                         infos.Add(ripper.Info);
                     }
@@ -290,6 +292,7 @@ namespace RenlaNia.Data
                     wr.Close();
                     wr.Dispose();
                     wr = null;
+                    Monitor.Exit(_saveLock);
                 }
             });
             saveDeamon.Start();                          
@@ -377,6 +380,7 @@ namespace RenlaNia.Data
         /// </summary>
         static string CONFIG_FILE = "Rippers.xml";
         static RipperAdded _ripperAddedDelegate = null;
+        static object _saveLock = new object();
         static bool _doNotSave = false;
         #endregion        
     }

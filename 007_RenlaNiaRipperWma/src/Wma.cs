@@ -1,6 +1,8 @@
 using System;
 using System.Text;
 using WindowsMediaLib;
+using Defs = WindowsMediaLib.Defs;
+using ErrorEventArgs = RenlaNia.Data.ErrorEventArgs;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Threading;

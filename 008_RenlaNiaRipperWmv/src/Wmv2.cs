@@ -8,6 +8,7 @@ using WindowsMediaLib.Defs;
 using System.ComponentModel;
 using System.Diagnostics;
 using RenlaNia.Data;
+using ErrorEventArgs = RenlaNia.Data.ErrorEventArgs;
 
 namespace RenlaNia.Ripper.Wmv
 {
@@ -452,11 +453,11 @@ namespace RenlaNia.Ripper.Wmv
 
             if (_audioCodec.Name != null)
             {
-                writer.AddCodecInfo(_audioCodec.Name.ToString(), _audioCodec.Description.ToString(), _audioCodec.codecInfo, _audioCodec.cbCodecInfo, _audioCodec.pbCodecInfo);
+                writer.AddCodecInfo(_audioCodec.Name.ToString(), _audioCodec.Description.ToString(), (CodecInfoType)_audioCodec.codecInfo, _audioCodec.cbCodecInfo, _audioCodec.pbCodecInfo);
             }
             if (_videoCodec.Name != null)
             {
-                writer.AddCodecInfo(_videoCodec.Name.ToString(), _videoCodec.Description.ToString(), _videoCodec.codecInfo, _videoCodec.cbCodecInfo, _videoCodec.pbCodecInfo);
+                writer.AddCodecInfo(_videoCodec.Name.ToString(), _videoCodec.Description.ToString(), (CodecInfoType)_videoCodec.codecInfo, _videoCodec.cbCodecInfo, _videoCodec.pbCodecInfo);
             }
 		}
 		
@@ -516,7 +517,7 @@ namespace RenlaNia.Ripper.Wmv
 
                         audio.Name = pwszName;
                         audio.Description = pwszDescription;
-                        audio.codecInfo = type;
+                        audio.codecInfo = (RenlaNiaCodecInfoType)type;
                         audio.cbCodecInfo = pcbCodecInfo;
                         audio.pbCodecInfo = pbCodecInfo;
 
@@ -526,7 +527,7 @@ namespace RenlaNia.Ripper.Wmv
                     {
                         video.Name = pwszName;
                         video.Description = pwszDescription;
-                        video.codecInfo = type;
+                        video.codecInfo = (RenlaNiaCodecInfoType)type;
                         video.cbCodecInfo = pcbCodecInfo;
                         video.pbCodecInfo = pbCodecInfo;
                     }
@@ -581,7 +582,7 @@ namespace RenlaNia.Ripper.Wmv
                     }
                     else
                     {
-                        _ripperState = RenlaNiaRipperState.Streaming;
+                        _ripperState = RenlaNiaRipperState.Buffering;
                         _bufferedOnce = true;
                     }
                     break;

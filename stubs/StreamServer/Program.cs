@@ -1,10 +1,15 @@
 /*
- * Stands in for a Shoutcast server, which cannot be had here.
+ * Stands in for a Shoutcast server and for a Windows Media server, which cannot be had here.
  * Usage: StreamServer.exe <port> <source file> <kbit/s>
+ *        StreamServer.exe <port> <source file> --streams audio:32,audio:64[,video:256...]
  * Listens on 127.0.0.1 at the port and sends every client an endless stream of the source file's
  * bytes (looped), paced at the bitrate. When the request carries "Icy-MetaData: 1", a metadata
  * block follows every METAINT bytes of audio; it carries StreamTitle='<file name> #<n>'; when the
  * title has changed (n counts the loops over the source), else a zero length byte.
+ * With --streams it sends the container of the WindowsMediaLib stand-in instead: a header with the
+ * streams (numbered from 1, bitrates in kbit/s), a Title attribute and a codec info for each kind
+ * of stream, then every 100 ms a sample of each stream, cut from the source bytes at that stream's
+ * bitrate; audio samples are clean points, video ones once a second.
  */
 using System;
 using System.IO;
@@ -13,6 +18,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using WindowsMediaLib;
 
 namespace StreamServer
 {
@@ -23,13 +29,17 @@ namespace StreamServer
         static byte[] _source;
         static string _name;
         static int _kbps;
+        static string _streams;
 
         static void Main(string[] args)
         {
             int port = int.Parse(args[0]);
             _source = File.ReadAllBytes(args[1]);
             _name = Path.GetFileName(args[1]);
-            _kbps = int.Parse(args[2]);
+            if (args[2] == "--streams")
+                _streams = args[3];
+            else
+                _kbps = int.Parse(args[2]);
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -53,7 +63,10 @@ namespace StreamServer
                     string request = ReadRequest(stream);
                     Console.WriteLine(request.Split('\r')[0]);
                     bool metadata = Regex.IsMatch(request, @"^Icy-MetaData:\s*1", RegexOptions.Multiline | RegexOptions.IgnoreCase);
-                    SendShoutcast(stream, metadata);
+                    if (_streams != null)
+                        SendWindowsMedia(stream);
+                    else
+                        SendShoutcast(stream, metadata);
                 }
             }
             catch (IOException)
@@ -87,9 +100,9 @@ namespace StreamServer
                 + (metadata ? "icy-metaint: " + METAINT + "\r\n" : "") + "\r\n");
 
             int position = 0, loop = 1, sinceMetadata = 0, sentLoop = 0;
-            Pace(_kbps * 1000 / 8, delegate(MemoryStream chunk, int length)
+            Pace(delegate(MemoryStream chunk, long tick)
             {
-                for (int i = 0; i < length; i++)
+                for (int i = 0; i < _kbps * 1000 / 8 / 10; i++)
                 {
                     chunk.WriteByte(_source[position]);
                     if (++position == _source.Length)
@@ -111,16 +124,67 @@ namespace StreamServer
             }, stream);
         }
 
+        static void SendWindowsMedia(Stream stream)
+        {
+            Write(stream, "HTTP/1.0 200 OK\r\nContent-Type: application/vnd.ms-asf\r\n\r\n");
+
+            ContainerHeader header = new ContainerHeader();
+            foreach (string spec in _streams.Split(','))
+            {
+                ContainerStream wmStream = new ContainerStream();
+                wmStream.Number = (short)(header.Streams.Count + 1);
+                wmStream.Video = spec.StartsWith("video");
+                wmStream.Bitrate = int.Parse(spec.Split(':')[1]) * 1000;
+                header.Streams.Add(wmStream);
+                if (!header.CodecInfos.Exists(c => c.Type == (wmStream.Video ? 1 : 0)))
+                {
+                    ContainerCodecInfo codec = new ContainerCodecInfo();
+                    codec.Name = wmStream.Video ? "Stand-in video" : "Stand-in audio";
+                    codec.Description = "Source bytes cut into samples";
+                    codec.Type = wmStream.Video ? 1 : 0;     // CodecInfoType.Video : Audio
+                    codec.Data = new byte[] { 1, 2, 3, 4 };
+                    header.CodecInfos.Add(codec);
+                }
+            }
+            ContainerAttribute title = new ContainerAttribute();
+            title.Name = "Title";
+            title.Type = 1;                                // AttrDataType.STRING
+            title.Value = Encoding.Unicode.GetBytes(_name + "\0");
+            header.Attributes.Add(title);
+            header.Write(new BinaryWriter(stream));
+
+            int[] positions = new int[header.Streams.Count];
+            Pace(delegate(MemoryStream chunk, long tick)
+            {
+                BinaryWriter writer = new BinaryWriter(chunk);
+                for (int i = 0; i < header.Streams.Count; i++)
+                {
+                    ContainerSample sample = new ContainerSample();
+                    sample.Stream = header.Streams[i].Number;
+                    sample.Time = (tick - 1) * 1000000;
+                    sample.Duration = 1000000;
+                    sample.CleanPoint = !header.Streams[i].Video || tick % 10 == 1;
+                    sample.Data = new byte[header.Streams[i].Bitrate / 8 / 10];
+                    for (int b = 0; b < sample.Data.Length; b++)
+                    {
+                        sample.Data[b] = _source[positions[i]];
+                        positions[i] = (positions[i] + 1) % _source.Length;
+                    }
+                    sample.Write(writer);
+                }
+            }, stream);
+        }
+
         /// <summary>
-        /// Sends, ten times a second, a chunk that fill makes of a tenth of bytesPerSecond.
+        /// Sends, ten times a second, the chunk that fill makes for that tick.
         /// </summary>
-        static void Pace(int bytesPerSecond, Action<MemoryStream, int> fill, Stream stream)
+        static void Pace(Action<MemoryStream, long> fill, Stream stream)
         {
             DateTime start = DateTime.Now;
             for (long tick = 1; ; tick++)
             {
                 MemoryStream chunk = new MemoryStream();
-                fill(chunk, bytesPerSecond / 10);
+                fill(chunk, tick);
                 stream.Write(chunk.GetBuffer(), 0, (int)chunk.Length);
                 TimeSpan wait = start.AddMilliseconds(tick * 100) - DateTime.Now;
                 if (wait > TimeSpan.Zero)

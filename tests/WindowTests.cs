@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RenlaNia.CuttingStrategy.Factory;
+using RenlaNia.Data;
+using Xunit;
+
+namespace RenlaNia.Tests
+{
+    /// <summary>
+    /// The window's own classes, shown under Xvfb and driven through their controls.
+    /// </summary>
+    public class WindowTests : IDisposable
+    {
+        static readonly string LicenseFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\RenlaNia\License.dat";
+        static readonly string OptionsFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\RenlaNia\Options.xml";
+        readonly Dictionary<string, byte[]> _saved = new Dictionary<string, byte[]>();
+
+        public WindowTests()
+        {
+            Recorder.InitializeStrategies();
+            foreach (string file in new[] { LicenseFile, OptionsFile })
+                if (File.Exists(file))
+                {
+                    _saved[file] = File.ReadAllBytes(file);
+                    File.Delete(file);
+                }
+            RenlaNiaOptionsManager.Options = null;
+            StreamerInfoManager.SetRipperAddedDelegate(null);
+            Assert.NotEmpty(StreamerInfoManager.RipperTypes);
+            StreamerInfoManager.Rippers = new List<IRenlaNiaRipper>();
+        }
+
+        public void Dispose()
+        {
+            foreach (string file in new[] { LicenseFile, OptionsFile })
+            {
+                File.Delete(file);
+                if (_saved.ContainsKey(file))
+                    File.WriteAllBytes(file, _saved[file]);
+            }
+            RenlaNiaOptionsManager.Options = null;
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        static void Click(Form form, string button)
+        {
+            Find<Button>(form, button).PerformClick();
+        }
+
+        static void Choose(Form form, string combo, string item)
+        {
+            ComboBox box = Find<ComboBox>(form, combo);
+            box.SelectedIndex = box.Items.IndexOf(item);
+        }
+
+        [Fact]
+        public void DefaultTierWithoutAKeyAndTheSplashSavesAKeyForTheNextStart()
+        {
+            Assert.Equal(3, License.Instance.StreamLimit);
+            Assert.Equal(2, License.Instance.HourLimit);
+            Assert.False(License.Instance.MultipleStreamTypes);
+            Assert.False(License.Instance.AllowService);
+
+            using (SplashScreen splash = new SplashScreen())
+            {
+                splash.Show();
+                Assert.Contains("at most 3 streams", Find<Label>(splash, "lblLimits").Text);
+                Find<TextBox>(splash, "txtKey").Text = "not-a-key";
+                Click(splash, "btnSaveKey");
+            }
+
+            Assert.Equal("not-a-key", File.ReadAllText(LicenseFile));
+            Assert.Equal(3, License.Instance.StreamLimit);
+        }
+
+        [Fact]
+        public void OptionsAreSavedAndReadBack()
+        {
+            using (frmOptions options = new frmOptions())
+            {
+                options.Show();
+                Assert.Equal(5, (int)Find<NumericUpDown>(options, "numGridRefresh").Value);
+                Find<TextBox>(options, "txtOutput").Text = "/tmp/options/";
+                Find<NumericUpDown>(options, "numArchive").Value = 3;
+                Find<NumericUpDown>(options, "numGridRefresh").Value = 2;
+                Find<NumericUpDown>(options, "numTransferRate").Value = 4;
+                Click(options, "btnOK");
+            }
+
+            RenlaNiaOptionsManager.Options = null;
+            RenlaNiaOptions read = RenlaNiaOptionsManager.Options;
+            Assert.Equal("/tmp/options/", read.OutputDir);
+            Assert.Equal(3, read.ArchiveLifeTime);
+            Assert.Equal(2, read.GridRefresh);
+            Assert.Equal(4, read.MaxTransferRate);
+        }
+
+        [Fact]
+        public void UptimeShowsAsHoursMinutesSecondsWithDaysInFront()
+        {
+            TimeSpanFormat format = new TimeSpanFormat();
+            Assert.Equal("01:02:03", string.Format(format, "{0:TS}", new TimeSpan(0, 1, 2, 3)));
+            Assert.Equal("2.01:02:03", string.Format(format, "{0:TS}", new TimeSpan(2, 1, 2, 3, 400)));
+            Assert.Equal("5", string.Format(format, "{0:TS}", 5));
+        }
+
+        frmAddchannel FillAddNew(string name, string type)
+        {
+            frmAddchannel dialog = new frmAddchannel();
+            dialog.Show();
+            Find<TextBox>(dialog, "txtName").Text = name;
+            Choose(dialog, "cboType", type);
+            Find<TextBox>(dialog, "txtURL").Text = "http://127.0.0.1:1/";
+            Find<TextBox>(dialog, "txtOutput").Text = "/tmp/added/";
+            Choose(dialog, "cboStrategy", "Cut by length");
+            Find<TextBox>(dialog, "txtValue").Text = "90";
+            return dialog;
+        }
+
+        [Fact]
+        public void AddNewAddsARipperAndRefusesAnEmptyNameAndASecondType()
+        {
+            using (frmAddchannel dialog = FillAddNew("", "Shoutcast Ripper"))
+            {
+                Click(dialog, "btnOK");
+                Assert.Empty(StreamerInfoManager.Rippers);
+                Assert.Contains("must be given", Find<Label>(dialog, "lblMessage").Text);
+            }
+            using (frmAddchannel dialog = FillAddNew("first", "Shoutcast Ripper"))
+                Click(dialog, "btnOK");
+
+            StreamerInfo info = StreamerInfoManager.Rippers.Single().Info;
+            Assert.Equal("first", info.Name);
+            Assert.Equal("Shoutcast", info.TypeName);
+            Assert.Equal("/tmp/added/", info.OutputDirectory);
+            Assert.Equal(0, info.Bitrate);
+            Assert.Equal("CuttingStrategyLength", info.CuttingStrategyType);
+            Assert.Equal(new object[] { 90 }, info.CuttingStrategyParams);
+
+            using (frmAddchannel dialog = FillAddNew("second", "WMA Ripper"))
+            {
+                Click(dialog, "btnOK");
+                Assert.Single(StreamerInfoManager.Rippers);
+                Assert.Contains("one stream type only", Find<Label>(dialog, "lblMessage").Text);
+            }
+        }
+
+        [Fact]
+        public void AddFromXmlAddsWhatTheLicenceAllows()
+        {
+            StreamerInfoList infos = new StreamerInfoList();
+            foreach (string type in new[] { "Unknown", "Shoutcast", "Wma", "Shoutcast", "Shoutcast", "Shoutcast" })
+            {
+                StreamerInfo info = new StreamerInfo();
+                info.Name = "xml" + infos.Count;
+                info.TypeName = type;
+                info.URL = "http://127.0.0.1:1/";
+                info.CuttingStrategyType = "CuttingStrategyLength";
+                info.CuttingStrategyParams = new object[] { 60 };
+                infos.Add(info);
+            }
+            string file = Recorder.NewFolder("xml") + "rippers.xml";
+            using (StreamWriter writer = new StreamWriter(file))
+                new System.Xml.Serialization.XmlSerializer(typeof(StreamerInfoList)).Serialize(writer, infos);
+
+            using (frmAddFromXML dialog = new frmAddFromXML())
+            {
+                dialog.Show();
+                Find<TextBox>(dialog, "txtFile").Text = file;
+                Click(dialog, "btnAdd");
+                string result = Find<Label>(dialog, "lblResult").Text;
+                Assert.StartsWith("3 of 6 ripper(s) added.", result);
+                Assert.Contains("xml0 left out: no ripper type Unknown.", result);
+                Assert.Contains("xml2 left out: The licence allows one stream type only: Shoutcast Ripper.", result);
+                Assert.Contains("xml5 left out: The licence allows no more than 3 rippers.", result);
+            }
+            Assert.Equal(new[] { "xml1", "xml3", "xml4" }, StreamerInfoManager.Rippers.Select(r => r.Name));
+        }
+
+        [Fact]
+        public void TheWindowLoadsTheSavedRippersIntoItsGrid()
+        {
+            string saved = Recorder.Config + "Rippers.xml";
+            StreamerInfoList infos = new StreamerInfoList();
+            foreach (string name in new[] { "one", "two" })
+            {
+                StreamerInfo info = new StreamerInfo();
+                info.Name = name;
+                info.TypeName = "Shoutcast";
+                info.URL = "http://127.0.0.1:1/";
+                info.CuttingStrategyType = "CuttingStrategyLength";
+                info.CuttingStrategyParams = new object[] { 60 };
+                infos.Add(info);
+            }
+            using (StreamWriter writer = new StreamWriter(saved))
+                new System.Xml.Serialization.XmlSerializer(typeof(StreamerInfoList)).Serialize(writer, infos);
+
+            // the window registers the cutting strategies itself, once a run
+            CuttingStrategyFactory.AttachFactory(new CBaseFactory<IRenlaNiaCuttingStrategy, CuttingStrategyBuilder>());
+            using (frmMain window = new frmMain())
+            {
+                window.Show();
+                DataGridView grid = Find<DataGridView>(window, "ripperGrid");
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.Equal(new object[] { "one", "Shoutcast Ripper", "Disconnected", "00:00:00", "-1" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                Assert.Equal("two", grid.Rows[1].Cells[0].Value);
+                window.Close();
+            }
+            File.Delete(saved);
+        }
+    }
+}
