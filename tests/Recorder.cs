@@ -17,10 +17,7 @@ namespace RenlaNia.Tests
     public class Recorder : IDisposable
     {
         static bool _strategies;
-        // The code appends its file names to its base folder, which the test host gives without a
-        // closing separator: its Rippers.xml and CopyQue.xml land beside tests/bin.
-        public static readonly string Config = AppDomain.CurrentDomain.BaseDirectory;
-        public static readonly string Folder = Path.Combine(Config, "recordings") + "/";
+        public static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "recordings") + "/";
         public readonly List<string> MonitorLog = new List<string>();
         public readonly byte[] Source = new byte[32000];
         public readonly Process Server;
@@ -39,8 +36,8 @@ namespace RenlaNia.Tests
         public Recorder()
         {
             InitializeStrategies();
-            File.Delete(Config + "Rippers.xml");
-            File.Delete(Config + "CopyQue.xml");
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rippers.xml"));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CopyQue.xml"));
             StreamerInfoManager.SetRipperAddedDelegate(delegate(IRenlaNiaRipper ripper)
             {
                 IRenlaNiaConnectionMonitor monitor = new ConnectionMonitor.ConnectionMonitor();
@@ -68,7 +65,7 @@ namespace RenlaNia.Tests
 
         public static Process StartServer(string arguments)
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", Path.Combine(Config, "StreamServer.exe") + " " + arguments);
+            ProcessStartInfo info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamServer.exe") + " " + arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             Process server = Process.Start(info);
@@ -115,6 +112,37 @@ namespace RenlaNia.Tests
         public void Dispose()
         {
             Server.Kill();
+        }
+    }
+
+    /// <summary>
+    /// Moves files aside for a test and puts them back after it.
+    /// </summary>
+    public class KeptAside : IDisposable
+    {
+        public static readonly string LicenseFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\RenlaNia\License.dat";
+        readonly string[] _files;
+        readonly Dictionary<string, byte[]> _kept = new Dictionary<string, byte[]>();
+
+        public KeptAside(params string[] files)
+        {
+            _files = files;
+            foreach (string file in files)
+                if (File.Exists(file))
+                {
+                    _kept[file] = File.ReadAllBytes(file);
+                    File.Delete(file);
+                }
+        }
+
+        public void Dispose()
+        {
+            foreach (string file in _files)
+            {
+                File.Delete(file);
+                if (_kept.ContainsKey(file))
+                    File.WriteAllBytes(file, _kept[file]);
+            }
         }
     }
 }

@@ -44,7 +44,7 @@ namespace RenlaNia.Tests
             Assert.Contains(StreamerInfoManager.RipperTypes, t => t.Name == "Shoutcast");
 
             _recorder.Add("saved", "Shoutcast", _url, "/tmp/saved/", "", "CuttingStrategyPeriod", "Minutes", 15);
-            string file = Recorder.Config + "Rippers.xml";
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rippers.xml");
             Recorder.WaitFor(() => File.Exists(file) && File.ReadAllText(file).Contains("saved"), 5);
 
             StreamerInfoManager.Load();
@@ -71,7 +71,7 @@ namespace RenlaNia.Tests
             for (int i = 0; i < audio.Length; i++)
                 Assert.True(audio[i] == _recorder.Source[i % _recorder.Source.Length], "byte " + i + " is not the source's");
             foreach (string f in files.Take(files.Length - 1))
-                Assert.InRange(new FileInfo(output + f).Length, 16000, 16000 + 8192);
+                Assert.InRange(new FileInfo(output + f).Length, 16384, 24576);   // cut at the first metadata block (every 8192 bytes) after 1 s
 
             string[] durations = Durations(output);
             Assert.Equal(files.Length + 1, durations.Length);

@@ -14,19 +14,12 @@ namespace RenlaNia.Tests
     /// </summary>
     public class WindowTests : IDisposable
     {
-        static readonly string LicenseFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\RenlaNia\License.dat";
         static readonly string OptionsFile = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\RenlaNia\Options.xml";
-        readonly Dictionary<string, byte[]> _saved = new Dictionary<string, byte[]>();
+        readonly KeptAside _kept = new KeptAside(KeptAside.LicenseFile, OptionsFile);
 
         public WindowTests()
         {
             Recorder.InitializeStrategies();
-            foreach (string file in new[] { LicenseFile, OptionsFile })
-                if (File.Exists(file))
-                {
-                    _saved[file] = File.ReadAllBytes(file);
-                    File.Delete(file);
-                }
             RenlaNiaOptionsManager.Options = null;
             StreamerInfoManager.SetRipperAddedDelegate(null);
             Assert.NotEmpty(StreamerInfoManager.RipperTypes);
@@ -35,12 +28,7 @@ namespace RenlaNia.Tests
 
         public void Dispose()
         {
-            foreach (string file in new[] { LicenseFile, OptionsFile })
-            {
-                File.Delete(file);
-                if (_saved.ContainsKey(file))
-                    File.WriteAllBytes(file, _saved[file]);
-            }
+            _kept.Dispose();
             RenlaNiaOptionsManager.Options = null;
         }
 
@@ -76,7 +64,7 @@ namespace RenlaNia.Tests
                 Click(splash, "btnSaveKey");
             }
 
-            Assert.Equal("not-a-key", File.ReadAllText(LicenseFile));
+            Assert.Equal("not-a-key", File.ReadAllText(KeptAside.LicenseFile));
             Assert.Equal(3, License.Instance.StreamLimit);
         }
 
@@ -187,7 +175,7 @@ namespace RenlaNia.Tests
         [Fact]
         public void TheWindowLoadsTheSavedRippersIntoItsGrid()
         {
-            string saved = Recorder.Config + "Rippers.xml";
+            string saved = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rippers.xml");
             StreamerInfoList infos = new StreamerInfoList();
             foreach (string name in new[] { "one", "two" })
             {

@@ -15,7 +15,7 @@ namespace Exceptions
 
         public static void InitializeExceptionHandler(string applicationName)
         {
-            _logFile = AppDomain.CurrentDomain.BaseDirectory + applicationName + ".Exceptions.log";
+            _logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, applicationName + ".Exceptions.log");
 
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
             Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);

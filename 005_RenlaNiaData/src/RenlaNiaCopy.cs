@@ -234,7 +234,7 @@ namespace RenlaNia.Data
             if (!Directory.Exists(appData))
                 Directory.CreateDirectory(appData);
 
-            string fileName = appData + CONFIG_FILE;
+            string fileName = Path.Combine(appData, CONFIG_FILE);
 
             XmlSerializer serializer = new XmlSerializer(typeof(List<CopyFilesParam>));
 
@@ -268,7 +268,7 @@ namespace RenlaNia.Data
             if (!Directory.Exists(appData))
                 Directory.CreateDirectory(appData);
 
-            string fileName = appData + CONFIG_FILE;
+            string fileName = Path.Combine(appData, CONFIG_FILE);
 
             List<CopyFilesParam> infos = new List<CopyFilesParam>();
 

@@ -224,7 +224,7 @@ namespace RenlaNia.Data
             if (!Directory.Exists(appData))
                 Directory.CreateDirectory(appData);
 
-            string fileName = appData + CONFIG_FILE;
+            string fileName = Path.Combine(appData, CONFIG_FILE);
             _rippers = new List<IRenlaNiaRipper>();
 
             if (!File.Exists(fileName))
@@ -269,7 +269,7 @@ namespace RenlaNia.Data
                 if (!Directory.Exists(appData))
                     Directory.CreateDirectory(appData);
 
-                string fileName = appData + CONFIG_FILE;
+                string fileName = Path.Combine(appData, CONFIG_FILE);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(StreamerInfoList));
 
