@@ -140,23 +140,31 @@ namespace RenlaNia.Tests
             }
         }
 
-        [Fact]
-        public void AddFromXmlAddsWhatTheLicenceAllows()
+        /// <summary>
+        /// Writes rippers named ripper0, ripper1... of these types in the Rippers.xml format.
+        /// </summary>
+        static void SaveRippers(string file, params string[] types)
         {
             StreamerInfoList infos = new StreamerInfoList();
-            foreach (string type in new[] { "Unknown", "Shoutcast", "Wma", "Shoutcast", "Shoutcast", "Shoutcast" })
+            foreach (string type in types)
             {
                 StreamerInfo info = new StreamerInfo();
-                info.Name = "xml" + infos.Count;
+                info.Name = "ripper" + infos.Count;
                 info.TypeName = type;
                 info.URL = "http://127.0.0.1:1/";
                 info.CuttingStrategyType = "CuttingStrategyLength";
                 info.CuttingStrategyParams = new object[] { 60 };
                 infos.Add(info);
             }
-            string file = Recorder.NewFolder("xml") + "rippers.xml";
             using (StreamWriter writer = new StreamWriter(file))
                 new System.Xml.Serialization.XmlSerializer(typeof(StreamerInfoList)).Serialize(writer, infos);
+        }
+
+        [Fact]
+        public void AddFromXmlAddsWhatTheLicenceAllows()
+        {
+            string file = Recorder.NewFolder("xml") + "rippers.xml";
+            SaveRippers(file, "Unknown", "Shoutcast", "Wma", "Shoutcast", "Shoutcast", "Shoutcast");
 
             using (frmAddFromXML dialog = new frmAddFromXML())
             {
@@ -165,30 +173,18 @@ namespace RenlaNia.Tests
                 Click(dialog, "btnAdd");
                 string result = Find<Label>(dialog, "lblResult").Text;
                 Assert.StartsWith("3 of 6 ripper(s) added.", result);
-                Assert.Contains("xml0 left out: no ripper type Unknown.", result);
-                Assert.Contains("xml2 left out: The licence allows one stream type only: Shoutcast Ripper.", result);
-                Assert.Contains("xml5 left out: The licence allows no more than 3 rippers.", result);
+                Assert.Contains("ripper0 left out: no ripper type Unknown.", result);
+                Assert.Contains("ripper2 left out: The licence allows one stream type only: Shoutcast Ripper.", result);
+                Assert.Contains("ripper5 left out: The licence allows no more than 3 rippers.", result);
             }
-            Assert.Equal(new[] { "xml1", "xml3", "xml4" }, StreamerInfoManager.Rippers.Select(r => r.Name));
+            Assert.Equal(new[] { "ripper1", "ripper3", "ripper4" }, StreamerInfoManager.Rippers.Select(r => r.Name));
         }
 
         [Fact]
         public void TheWindowLoadsTheSavedRippersIntoItsGrid()
         {
             string saved = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rippers.xml");
-            StreamerInfoList infos = new StreamerInfoList();
-            foreach (string name in new[] { "one", "two" })
-            {
-                StreamerInfo info = new StreamerInfo();
-                info.Name = name;
-                info.TypeName = "Shoutcast";
-                info.URL = "http://127.0.0.1:1/";
-                info.CuttingStrategyType = "CuttingStrategyLength";
-                info.CuttingStrategyParams = new object[] { 60 };
-                infos.Add(info);
-            }
-            using (StreamWriter writer = new StreamWriter(saved))
-                new System.Xml.Serialization.XmlSerializer(typeof(StreamerInfoList)).Serialize(writer, infos);
+            SaveRippers(saved, "Shoutcast", "Shoutcast");
 
             // the window registers the cutting strategies itself, once a run
             CuttingStrategyFactory.AttachFactory(new CBaseFactory<IRenlaNiaCuttingStrategy, CuttingStrategyBuilder>());
@@ -197,8 +193,8 @@ namespace RenlaNia.Tests
                 window.Show();
                 DataGridView grid = Find<DataGridView>(window, "ripperGrid");
                 Assert.Equal(2, grid.Rows.Count);
-                Assert.Equal(new object[] { "one", "Shoutcast Ripper", "Disconnected", "00:00:00", "-1" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
-                Assert.Equal("two", grid.Rows[1].Cells[0].Value);
+                Assert.Equal(new object[] { "ripper0", "Shoutcast Ripper", "Disconnected", "00:00:00", "-1" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                Assert.Equal("ripper1", grid.Rows[1].Cells[0].Value);
                 window.Close();
             }
             File.Delete(saved);
