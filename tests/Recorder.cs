@@ -104,6 +104,29 @@ namespace RenlaNia.Tests
                 Thread.Sleep(100);
         }
 
+        /// <summary>
+        /// The names of the recordings in the folder, in order.
+        /// </summary>
+        public static string[] Recordings(string folder, string extension)
+        {
+            string[] files = Directory.GetFiles(folder, "*" + extension);
+            for (int i = 0; i < files.Length; i++)
+                files[i] = Path.GetFileName(files[i]);
+            Array.Sort(files, StringComparer.Ordinal);
+            return files;
+        }
+
+        /// <summary>
+        /// Records until more than the given number of files stand in the folder, then stops.
+        /// </summary>
+        public static void RecordAndStop(IRenlaNiaRipper ripper, string folder, string extension, int files)
+        {
+            ripper.Start();
+            WaitFor(() => Recordings(folder, extension).Length > files, 15);
+            ripper.Stop();
+            WaitFor(() => !ripper.IsStarted, 5);
+        }
+
         public static void Signal(Process process, string signal)
         {
             Process.Start("kill", "-" + signal + " " + process.Id).WaitForExit();

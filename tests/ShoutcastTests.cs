@@ -19,23 +19,10 @@ namespace RenlaNia.Tests
             _url = "http://127.0.0.1:" + recorder.Port + "/";
         }
 
-        static string[] Recordings(string folder)
-        {
-            return Directory.GetFiles(folder, "*.mp3").Select(Path.GetFileName).OrderBy(f => f).ToArray();
-        }
-
         static string[] Durations(string folder)
         {
             string file = folder + "durations.vpr";
             return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
-        }
-
-        void RecordAndStop(IRenlaNiaRipper ripper, string folder, int files)
-        {
-            ripper.Start();
-            Recorder.WaitFor(() => Recordings(folder).Length > files, 15);
-            ripper.Stop();
-            Recorder.WaitFor(() => !ripper.IsStarted, 5);
         }
 
         [Fact]
@@ -61,9 +48,9 @@ namespace RenlaNia.Tests
             File.WriteAllText(output + "durations.vpr", "00004-20261201000000.mp3,     1000\r\n");
             IRenlaNiaRipper ripper = _recorder.Add("recorded", "Shoutcast", _url, output, "", "CuttingStrategyLength", 1);
 
-            RecordAndStop(ripper, output, 3);
+            Recorder.RecordAndStop(ripper, output, ".mp3", 3);
 
-            string[] files = Recordings(output);
+            string[] files = Recorder.Recordings(output, ".mp3");
             for (int i = 0; i < files.Length; i++)
                 Assert.Matches("^" + (5 + i).ToString("00000") + @"-\d{14}\.mp3$", files[i]);
 
@@ -92,12 +79,12 @@ namespace RenlaNia.Tests
             File.WriteAllText(output + "00001-" + DateTime.Now.AddDays(-6).ToString("yyyyMMddHHmmss") + ".mp3", "kept");
             IRenlaNiaRipper ripper = _recorder.Add("moved", "Shoutcast", _url, output, temp, "CuttingStrategyLength", 1);
 
-            RecordAndStop(ripper, temp, 2);
-            Recorder.WaitFor(() => Recordings(temp).Length == 0 && Durations(output).Length >= 3, 15);
+            Recorder.RecordAndStop(ripper, temp, ".mp3", 2);
+            Recorder.WaitFor(() => Recorder.Recordings(temp, ".mp3").Length == 0 && Durations(output).Length >= 3, 15);
 
-            Assert.Empty(Recordings(temp));
+            Assert.Empty(Recorder.Recordings(temp, ".mp3"));
             Assert.True(File.Exists(temp + "ripping.log"));
-            string[] files = Recordings(output);
+            string[] files = Recorder.Recordings(output, ".mp3");
             Assert.DoesNotContain("00000-20000101000000.mp3", files);
             Assert.Contains(files, f => f.StartsWith("00001-"));
             string[] durations = Durations(output);
@@ -112,18 +99,18 @@ namespace RenlaNia.Tests
             string output = Recorder.NewFolder("stalled");
             IRenlaNiaRipper ripper = _recorder.Add("stalled", "Shoutcast", _url, output, "", "CuttingStrategyLength", 600);
             ripper.Start();
-            Recorder.WaitFor(() => Recordings(output).Length == 1, 5);
+            Recorder.WaitFor(() => Recorder.Recordings(output, ".mp3").Length == 1, 5);
 
             Recorder.Signal(_recorder.Server, "STOP");
             Recorder.WaitFor(() => Durations(output).Length == 1, 15);
             Recorder.Signal(_recorder.Server, "CONT");
-            Recorder.WaitFor(() => Recordings(output).Length == 2, 40);
-            Recorder.WaitFor(() => new FileInfo(output + Recordings(output).Last()).Length > 16000, 5);
+            Recorder.WaitFor(() => Recorder.Recordings(output, ".mp3").Length == 2, 40);
+            Recorder.WaitFor(() => new FileInfo(output + Recorder.Recordings(output, ".mp3").Last()).Length > 16000, 5);
             bool recording = ripper.IsStarted;
             ripper.Stop();
 
             Assert.Contains("Connection monitor trying to reconnect stalled, 0 time(s)", _recorder.MonitorLog);
-            Assert.Equal(2, Recordings(output).Length);
+            Assert.Equal(2, Recorder.Recordings(output, ".mp3").Length);
             Assert.True(recording);
         }
     }

@@ -33,17 +33,10 @@ namespace RenlaNia.Tests
                 server.Kill();
         }
 
-        static string[] Recordings(string folder, string extension)
-        {
-            return Directory.GetFiles(folder, "*" + extension).OrderBy(f => f).ToArray();
-        }
-
         static void RecordAndStop(IRenlaNiaRipper ripper, string folder, string extension, int files)
         {
-            ripper.Start();
-            Recorder.WaitFor(() => Recordings(folder, extension).Length > files, 15);
-            ripper.Stop();
-            Recorder.WaitFor(() => File.ReadAllLines(folder + "durations.vpr").Length == Recordings(folder, extension).Length, 5);
+            Recorder.RecordAndStop(ripper, folder, extension, files);
+            Recorder.WaitFor(() => File.ReadAllLines(folder + "durations.vpr").Length == Recorder.Recordings(folder, extension).Length, 5);
         }
 
         /// <summary>
@@ -127,14 +120,14 @@ namespace RenlaNia.Tests
 
             RecordAndStop(ripper, output, ".wma", 2);
 
-            string[] files = Recordings(output, ".wma");
-            Assert.Matches(@"/00000-\d{14}\.wma$", files[0]);
-            Recording first = new Recording(files[0]);
+            string[] files = Recorder.Recordings(output, ".wma");
+            Assert.Matches(@"^00000-\d{14}\.wma$", files[0]);
+            Recording first = new Recording(output + files[0]);
             Assert.Equal(new short[] { 2 }, first.Streams);
             Assert.Equal(new[] { 32000 }, first.Bitrates);
             Assert.InRange(first.Samples.Count, 9, 11);
             string[] durations = File.ReadAllLines(output + "durations.vpr");
-            Assert.Equal(Path.GetFileName(files[0]) + ",     " + first.Samples.Count * 100, durations[0]);
+            Assert.Equal(files[0] + ",     " + first.Samples.Count * 100, durations[0]);
             byte[] audio = first.Samples.SelectMany(s => s.Item3).ToArray();
             Assert.True(first.Samples.All(s => s.Item1 == 2));
             Assert.Equal(_recorder.Source.Take(audio.Length), audio);
@@ -148,10 +141,10 @@ namespace RenlaNia.Tests
 
             RecordAndStop(ripper, output, ".wmv", 2);
 
-            string[] files = Recordings(output, ".wmv");
-            Assert.Matches(@"/00001-\d{14}\.wmv$", files[1]);
-            Recording first = new Recording(files[0]);
-            Recording second = new Recording(files[1]);
+            string[] files = Recorder.Recordings(output, ".wmv");
+            Assert.Matches(@"^00001-\d{14}\.wmv$", files[1]);
+            Recording first = new Recording(output + files[0]);
+            Recording second = new Recording(output + files[1]);
             Assert.Equal(new short[] { 1, 2 }, first.Streams);
             Assert.Equal(new[] { 32000, 64000 }, first.Bitrates);
             Assert.Contains(first.Samples, s => s.Item1 == 2);
