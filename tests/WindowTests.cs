@@ -152,6 +152,7 @@ namespace RenlaNia.Tests
                 info.Name = "ripper" + infos.Count;
                 info.TypeName = type;
                 info.URL = "http://127.0.0.1:1/";
+                info.OutputDirectory = Recorder.Folder;
                 info.CuttingStrategyType = "CuttingStrategyLength";
                 info.CuttingStrategyParams = new object[] { 60 };
                 infos.Add(info);
@@ -181,9 +182,16 @@ namespace RenlaNia.Tests
         }
 
         [Fact]
-        public void TheWindowLoadsTheSavedRippersIntoItsGrid()
+        public void TheWindowLoadsTheSavedRippersIntoItsGridAndOpensTheirFolder()
         {
             string saved = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rippers.xml");
+            // Rippers.xml is saved on threads of its own: the saves of the tests before this one end first
+            DateTime written;
+            do
+            {
+                written = File.GetLastWriteTimeUtc(saved);
+                System.Threading.Thread.Sleep(1000);
+            } while (File.GetLastWriteTimeUtc(saved) != written);
             SaveRippers(saved, "Shoutcast", "Shoutcast");
 
             // the window registers the cutting strategies itself, once a run
@@ -195,6 +203,13 @@ namespace RenlaNia.Tests
                 Assert.Equal(2, grid.Rows.Count);
                 Assert.Equal(new object[] { "ripper0", "Shoutcast Ripper", "Disconnected", "00:00:00", "-1" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
                 Assert.Equal("ripper1", grid.Rows[1].Cells[0].Value);
+
+                // Open Folder starts explorer.exe, the stand-in of stubs/bin, on the selected ripper's output folder
+                string path = Environment.GetEnvironmentVariable("PATH");
+                Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/bin")) + ":" + path);
+                grid.Rows[1].Selected = true;
+                window.Controls.OfType<ToolStrip>().SelectMany(strip => strip.Items.Cast<ToolStripItem>()).Single(item => item.Text == "Open Folder").PerformClick();
+                Environment.SetEnvironmentVariable("PATH", path);
                 window.Close();
             }
             File.Delete(saved);
