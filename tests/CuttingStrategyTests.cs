@@ -70,6 +70,12 @@ namespace RenlaNia.Tests
                 Thread.Sleep(50);
             }
             Assert.InRange(cuts, 2, 3);
+
+            // a length that does not parse cuts every second, and throws no DivideByZeroException
+            period.Open(new object[] { "Seconds", "" });
+            Assert.False(period.ShouldCut);
+            Thread.Sleep(1100);
+            Assert.True(period.ShouldCut);
         }
 
         [Fact]

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Serialization;
 using RenlaNia.Data;
 using Xunit;
@@ -91,6 +94,73 @@ namespace RenlaNia.Tests
             Assert.InRange(durations.Length, 3, files.Length - 1);
             foreach (string entry in durations)
                 Assert.Contains(entry.Substring(0, 24), files);
+        }
+
+        [Fact]
+        public void TheCopyQueueMovesAFileWholeAndKeepsOneItCannotMove()
+        {
+            string folder = Recorder.NewFolder("queue");
+            List<string> log = new List<string>();
+            foreach (string dest in new[] { folder + "moved.mp3", folder + "missing/kept.mp3" })
+            {
+                CopyFilesParam param = new CopyFilesParam();
+                param.SourceFile = folder + "temp-" + Path.GetFileName(dest);
+                param.DestFile = dest;
+                param.CopyThrottling = 0;   // taken as the least rate, not as a buffer of no bytes
+                param._copyLog = delegate(string line) { lock (log) log.Add(line); };
+                File.WriteAllBytes(param.SourceFile, _recorder.Source);
+                RenlaNiaCopy.AddNew(param);
+            }
+            Recorder.WaitFor(() => log.Count == 2, 10);
+
+            Assert.Equal(_recorder.Source, File.ReadAllBytes(folder + "moved.mp3"));
+            Assert.False(File.Exists(folder + "temp-moved.mp3"));
+            Assert.True(File.Exists(folder + "temp-kept.mp3"));
+            Assert.Contains(log, l => l.StartsWith("Copy error: "));
+        }
+
+        [Fact]
+        public void TheLastTrackIsListedWhenTheStreamEnds()
+        {
+            int port = Recorder.FreePort();
+            Process server = Recorder.StartServer(port + " " + Recorder.Folder + "source.mp3 128");
+            string output = Recorder.NewFolder("ended");
+            IRenlaNiaRipper ripper = _recorder.Add("ended", "Shoutcast", "http://127.0.0.1:" + port + "/", output, "", "CuttingStrategyLength", 600);
+            ripper.Start();
+            Recorder.WaitFor(() => Recorder.Recordings(output, ".mp3").Length == 1, 5);
+            Thread.Sleep(1000);
+
+            server.Kill();
+            Recorder.WaitFor(() => Durations(output).Length == 1, 15);
+            string file = Recorder.Recordings(output, ".mp3").Single();
+            Assert.Equal(new[] { file + ",     " + new FileInfo(output + file).Length / 16 }, Durations(output));
+        }
+
+        [Fact]
+        public void RecordingGoesOnOnceAFileThatCouldNotBeCreatedCanBe()
+        {
+            string output = Recorder.NewFolder("blocked");
+            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == "Shoutcast"));
+            ripper.Info.URL = _url;
+            ripper.Info.OutputDirectory = output;
+            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
+            ripper.Info.CuttingStrategyParams = new object[] { 1 };
+            List<string> log = new List<string>();
+            ripper.OnLog += delegate(object sender, string line) { lock (log) log.Add(line); };
+            ripper.Start();
+            Recorder.WaitFor(() => Recorder.Recordings(output, ".mp3").Length == 1, 5);
+
+            // a file where the folder was: the next files cannot be created
+            Directory.Delete(output, true);
+            File.WriteAllText(output.TrimEnd('/'), "");
+            Recorder.WaitFor(() => log.Count(l => l.Contains("create new output file")) >= 4, 10);
+            File.Delete(output.TrimEnd('/'));
+            Recorder.WaitFor(() => Directory.Exists(output) && Recorder.Recordings(output, ".mp3").Length > 0, 10);
+            bool recording = ripper.IsStarted;
+            ripper.Stop();
+
+            Assert.True(recording);
+            Assert.NotEmpty(Recorder.Recordings(output, ".mp3"));
         }
 
         [Fact]

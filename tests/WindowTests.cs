@@ -69,6 +69,21 @@ namespace RenlaNia.Tests
         }
 
         [Fact]
+        public void LoggerPluginsAreSoughtPastANativeLibrary()
+        {
+            string native = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "native.dll");
+            File.WriteAllBytes(native, new byte[512]);
+            try
+            {
+                GlobalEventHooks.Init();
+            }
+            finally
+            {
+                File.Delete(native);
+            }
+        }
+
+        [Fact]
         public void OptionsAreSavedAndReadBack()
         {
             using (frmOptions options = new frmOptions())

@@ -131,6 +131,37 @@ namespace RenlaNia.Tests
             byte[] audio = first.Samples.SelectMany(s => s.Item3).ToArray();
             Assert.True(first.Samples.All(s => s.Item1 == 2));
             Assert.Equal(_recorder.Source.Take(audio.Length), audio);
+
+            // the highest bitrate is that of the audio streams alone
+            output = Recorder.NewFolder("wmahighest");
+            ripper = _recorder.Add("wmahighest", "Wma", Serve("audio:64,video:256"), output, "", "CuttingStrategyLength", 1);
+            RecordAndStop(ripper, output, ".wma", 1);
+            Recording highest = new Recording(output + Recorder.Recordings(output, ".wma")[0]);
+            Assert.Equal(new short[] { 1 }, highest.Streams);
+            Assert.True(highest.Samples.All(s => s.Item1 == 1));
+        }
+
+        [Theory]
+        [InlineData("Wma")]
+        [InlineData("Wmv2")]
+        public void AFileThatCannotBeCreatedIsReportedAndEndsTheRecording(string type)
+        {
+            string output = Recorder.NewFolder("unwritable" + type);
+            File.WriteAllText(output + "file", "");
+            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == type));
+            ripper.Info.URL = Serve("audio:32");
+            ripper.Info.OutputDirectory = output;
+            ripper.Info.TempDirectory = output + "file/temp/";
+            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
+            ripper.Info.CuttingStrategyParams = new object[] { 600 };
+            List<string> errors = new List<string>();
+            ripper.OnError += delegate(object sender, RenlaNia.Data.ErrorEventArgs e) { lock (errors) errors.Add(e.Ex.Message); };
+
+            ripper.Start();
+            Recorder.WaitFor(() => errors.Count > 0 && !ripper.IsStarted, 10);
+
+            Assert.NotEmpty(errors);
+            Assert.False(ripper.IsStarted);
         }
 
         [Fact]
@@ -138,6 +169,10 @@ namespace RenlaNia.Tests
         {
             string output = Recorder.NewFolder("wmv");
             IRenlaNiaRipper ripper = _recorder.Add("wmv", "Wmv2", Serve("audio:32,video:64"), output, "", "CuttingStrategyLength", 1);
+            ManualResetEvent probed = new ManualResetEvent(false);
+            ripper.OnBitrate += delegate { probed.Set(); };
+            ripper.GetAvailableBitrates();   // the probe leaves the ripper ready to start
+            Assert.True(probed.WaitOne(5000));
 
             RecordAndStop(ripper, output, ".wmv", 2);
 

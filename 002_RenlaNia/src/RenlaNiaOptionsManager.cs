@@ -58,8 +58,11 @@ namespace RenlaNia
 			}
 			finally
 			{
-				reader.Close();
-				reader.Dispose();
+				if(reader != null)
+				{
+					reader.Close();
+					reader.Dispose();
+				}
 				reader = null;
 			}							
 
@@ -86,8 +89,11 @@ namespace RenlaNia
 			}
 			finally
 			{
-				writer.Close();
-				writer.Dispose();
+				if(writer != null)
+				{
+					writer.Close();
+					writer.Dispose();
+				}
 				writer = null;
 			}			
 		}

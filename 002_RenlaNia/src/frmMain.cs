@@ -359,7 +359,8 @@ namespace RenlaNia
                     ripper.Stop();
                     // The ripper leaves the shared list before its monitor is looked up, because
                     // GetMonitor searches only _connectionMonitors, not the ripper list.
-                    StreamerInfoManager.Rippers.Remove(ripper);
+                    lock (StreamerInfoManager.Rippers)
+                        StreamerInfoManager.Rippers.Remove(ripper);
                     IRenlaNiaConnectionMonitor monitor = GetMonitor(ripper);
                     if (monitor != null)
                     {

@@ -56,7 +56,8 @@ namespace RenlaNia.CuttingStrategy
                         break;
                 }
 
-                return ((newtime % _intervalLength == 0) && !(newtime == oldtime));
+                // a length that did not parse (0) counts as 1, the default
+                return ((newtime % Math.Max(_intervalLength, 1) == 0) && !(newtime == oldtime));
             }
         }
 

@@ -29,11 +29,11 @@ namespace RenlaNia.Data
             string AssemblyName = AssemblyFile.Substring(AssemblyFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             AssemblyName = AssemblyName.Substring(0, AssemblyName.Length - 4) ;
 
-            // Load the files as Assembly
-            Assembly MyAssembly = System.Reflection.Assembly.Load(AssemblyName);
-
             try
             {
+                // Load the files as Assembly
+                Assembly MyAssembly = System.Reflection.Assembly.Load(AssemblyName);
+
                 foreach (Type type in MyAssembly.GetTypes())
                 {
                     // Check to see if this class as a contructor with no arguments?
@@ -54,6 +54,11 @@ namespace RenlaNia.Data
                 {
                     sb.AppendLine(exSub.Message);
                 }
+                System.Diagnostics.Trace.WriteLine(sb.ToString());
+            }
+            catch (Exception)
+            {
+                // not a .NET assembly (a native library, for example): no logger in it
             }
             return null;
         }

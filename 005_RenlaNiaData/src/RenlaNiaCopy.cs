@@ -81,6 +81,8 @@ namespace RenlaNia.Data
                 _copyThread = null;
             }
 
+            // set here, not in the thread: a file added while the thread starts must not start another
+            _started = true;
             _copyThread = new Thread(CopyThread);
             _copyThread.Start();
         }
@@ -106,24 +108,31 @@ namespace RenlaNia.Data
 
         static void CopyThread()
         {
-            if (!_initialized)
-                Initialize();
-
-            _started = true;
+            lock (_lockObject)
+            {
+                if (!_initialized)
+                    Initialize();
+            }
 
             while (true)
             {
-                if (_fileQue.Count <= 0)
-                    break;
+                CopyFilesParam param;
+                lock (_lockObject)
+                {
+                    // stop under the lock, so that AddNew either queues before this or starts a new thread
+                    if (_fileQue.Count <= 0)
+                    {
+                        _started = false;
+                        break;
+                    }
 
-                CopyFilesParam param = _fileQue.Dequeue();
+                    param = _fileQue.Dequeue();
+                }
 
                 CopyFiles(param);
 
                 SaveState();
             }
-
-            _started = false;
         }
 
         static void CopyFiles(CopyFilesParam param)
@@ -144,15 +153,20 @@ namespace RenlaNia.Data
                 return;
             }
 
-            FileStream ins = new FileStream(sourceFile, FileMode.Open);
-            FileStream outf = new FileStream(destFile, FileMode.Create);
-            BinaryReader reader = new BinaryReader(ins);
-            BinaryWriter writer = new BinaryWriter(outf);
+            FileStream ins = null;
+            FileStream outf = null;
+            BinaryReader reader = null;
+            BinaryWriter writer = null;
             bool success = false;
             try
             {
+                ins = new FileStream(sourceFile, FileMode.Open);
+                outf = new FileStream(destFile, FileMode.Create);
+                reader = new BinaryReader(ins);
+                writer = new BinaryWriter(outf);
                 long position = 0;
-                long bufferLen = 1024 * 1024 * throttling;
+                // at least 1 MB a second, as the options allow: a buffer of 0 would copy nothing
+                long bufferLen = 1024 * 1024 * Math.Max(throttling, 1);
                 DateTime start;
                 byte[] buffer;
                                          
@@ -243,7 +257,9 @@ namespace RenlaNia.Data
             {
                 wr = new StreamWriter(fileName);
 
-                List<CopyFilesParam> lst = new List<CopyFilesParam>(_fileQue);
+                List<CopyFilesParam> lst;
+                lock (_lockObject)
+                    lst = new List<CopyFilesParam>(_fileQue);
 
                 serializer.Serialize(wr, lst);
             }
@@ -283,15 +299,25 @@ namespace RenlaNia.Data
 
                 infos = (List<CopyFilesParam>)serializer.Deserialize(rd);
             }
+            catch (Exception)
+            {
+                // an unreadable queue file: the files still in the temp folders are queued below
+            }
             finally
             {
-                rd.Close();
-                rd.Dispose();
+                if (rd != null)
+                {
+                    rd.Close();
+                    rd.Dispose();
+                }
                 rd = null;
             }
 
             // check if there are are files that are not YET para there...
-            foreach (IRenlaNiaRipper ripper in StreamerInfoManager.Rippers)
+            IRenlaNiaRipper[] rippers;
+            lock (StreamerInfoManager.Rippers)
+                rippers = StreamerInfoManager.Rippers.ToArray();
+            foreach (IRenlaNiaRipper ripper in rippers)
             {
                 if (!String.IsNullOrEmpty(ripper.Info.TempDirectory) && Directory.Exists(ripper.Info.TempDirectory))
                 {
@@ -311,7 +337,7 @@ namespace RenlaNia.Data
                         CopyFilesParam info = new CopyFilesParam();
 
                         info.SourceFile = file;
-                        info.DestFile = ripper.Info.OutputDirectory + Path.GetFileName(file);
+                        info.DestFile = Path.Combine(ripper.Info.OutputDirectory, Path.GetFileName(file));
                         info.CopyThrottling = ripper.Info.CopyThrottling;
 
                         infos.Add(info);
@@ -346,13 +372,16 @@ namespace RenlaNia.Data
 
         public static bool FileExists(string sourceFile)
         {
-            if (_fileQue.Count == 0)
-                return false;
-         
-            foreach (CopyFilesParam item in _fileQue)
+            lock (_lockObject)
             {
-                if (item.SourceFile == sourceFile)
-                    return true;
+                if (_fileQue.Count == 0)
+                    return false;
+
+                foreach (CopyFilesParam item in _fileQue)
+                {
+                    if (item.SourceFile == sourceFile)
+                        return true;
+                }
             }
 
             return false;       

@@ -251,8 +251,11 @@ namespace RenlaNia.Data
             }
             finally
             {
-                rd.Close();
-                rd.Dispose();
+                if (rd != null)
+                {
+                    rd.Close();
+                    rd.Dispose();
+                }
                 rd = null;
             }
         }
@@ -280,7 +283,11 @@ namespace RenlaNia.Data
 
                     StreamerInfoList infos = new StreamerInfoList();
 
-                    foreach (IRenlaNiaRipper ripper in _rippers.ToArray())
+                    // the list is copied under its lock: AddNew and Remove change it on other threads
+                    IRenlaNiaRipper[] rippers;
+                    lock (_rippers)
+                        rippers = _rippers.ToArray();
+                    foreach (IRenlaNiaRipper ripper in rippers)
                     {
                         infos.Add(ripper.Info);
                     }
@@ -289,8 +296,11 @@ namespace RenlaNia.Data
                 }
                 finally
                 {
-                    wr.Close();
-                    wr.Dispose();
+                    if (wr != null)
+                    {
+                        wr.Close();
+                        wr.Dispose();
+                    }
                     wr = null;
                     Monitor.Exit(_saveLock);
                 }
@@ -318,7 +328,8 @@ namespace RenlaNia.Data
             // did we got a ripper??
             if (ripper != null)
             {
-                _rippers.Add(ripper);
+                lock (_rippers)
+                    _rippers.Add(ripper);
                 if (!_doNotSave)
                     Save();
 

@@ -75,10 +75,11 @@ namespace RenlaNia.Ripper.Shoutcast
 			if (_isStopping)
 				return;
 
+			// set before the stopper thread starts, so a second Stop does not start another
+			_isStopping = true;
 			Thread s = new Thread(
 				() =>
 				{
-					_isStopping = true;
 					try
 					{
 						if (_rippingThread != null && _rippingThread.IsAlive)
@@ -229,6 +230,7 @@ namespace RenlaNia.Ripper.Shoutcast
 					ResetAll();
 					this._ripperState = RenlaNiaRipperState.Idle;
 					FireOnStateChanged(new StateChangedEventArgs(this._ripperState, _isLegalStop));
+					old = this._ripperState;   // reported just above, not again in finally
 					_isError = true;
 				}
 				finally
@@ -308,8 +310,9 @@ namespace RenlaNia.Ripper.Shoutcast
 
 				_timeStarted = DateTime.MinValue;
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				FireOnLog(e.Message);
 			}
 		}
 
@@ -325,6 +328,8 @@ namespace RenlaNia.Ripper.Shoutcast
 
 			if (bytesRead <= 0)
 			{
+				// keep the last track (copied or listed in durations) before the files are closed
+				ResetAll();
 				ShutdownInternal();
 				return false;
 			}
@@ -368,6 +373,11 @@ namespace RenlaNia.Ripper.Shoutcast
 		private void SwitchFile()
 		{
 			DateTime Now = DateTime.Now;
+			if (byteOut == null)
+			{	// the last file could not be created: try again
+				byteOut = createNewFile(destPath, Now);
+				return;
+			}
 			int duration = (int)(byteOut.Length / (_bitrate / 8.0));
 
 			string track = string.Empty;
@@ -527,8 +537,9 @@ namespace RenlaNia.Ripper.Shoutcast
 				FireOnLog("create new output file");
 				return File.Create(destPath + _fileNr.ToString("00000") + "-" + Now.ToString("yyyyMMddHHmmss") + extension);
 			}
-			catch (IOException)
+			catch (IOException e)
 			{
+				FireOnLog(e.Message);
 				return null;
 			}
 		}

@@ -62,8 +62,9 @@ namespace RenlaNia.Ripper.Wma
 
 				this._stateChanged.Set();
 			}
-			catch
+			catch (Exception e)
 			{
+				base.FireOnLog(e.Message);
 			}
 		}
 
@@ -74,6 +75,7 @@ namespace RenlaNia.Ripper.Wma
 
 			this._isLegalStop = true;
             _isError = false;
+            _isStopping = true;   // before the thread starts, so a second Stop does not start another
             Thread thread=new Thread(() => 
             {
                 StopInternal();
@@ -175,6 +177,7 @@ namespace RenlaNia.Ripper.Wma
 			}
 
 			this._opened = null;
+			this._ripperState = RenlaNiaRipperState.Disconnected;   // Opened was the probe's, so Start can rip
 
 			base.FireOnBitrate(this._bitrateArray);
 		}
@@ -300,6 +303,11 @@ namespace RenlaNia.Ripper.Wma
 
 						short streamNr;
 						config.GetStreamNumber(out streamNr);
+
+						Guid streamType;
+						config.GetStreamType(out streamType);
+						if (streamType != Defs.MediaType.Audio)
+							continue;   // a WMA file takes an audio stream only
 
 						if (this._info.Bitrate == 0 || this._info.Bitrate == -1)
 						{	// pick the highest bitrate
@@ -436,7 +444,7 @@ namespace RenlaNia.Ripper.Wma
 			}
 			catch (Exception e)
 			{
-				System.Diagnostics.Trace.WriteLine(e.Message);
+				LogOutput(e.Message);
 			}
 		}
 
@@ -575,7 +583,8 @@ namespace RenlaNia.Ripper.Wma
 					break;
 
 				case Status.Opened:
-					this._ripperState = RenlaNiaRipperState.Opened;	
+					if (hr >= 0)   // a failed open leaves the state, so the probe reads no profile
+						this._ripperState = RenlaNiaRipperState.Opened;	
 					this._opened.Set();
 					break;
 
@@ -587,8 +596,12 @@ namespace RenlaNia.Ripper.Wma
 				case Status.ClientDisconnect:
                     base.FireOnError(new ErrorEventArgs(RenlaNiaErrorType.WriteError, new Exception("Client is disconnected!"), _info.Name, _info.URL, _info.OutputDirectory));
                     _isLegalStop = false;
-                    StopInternal();
-                    base.FireOnDisconnectedInvoked(new ConnectionEventArgs());
+                    //stopping waits for Stopped, which comes on this thread: stop on another one
+                    new Thread(() =>
+                    {
+                        StopInternal();
+                        base.FireOnDisconnectedInvoked(new ConnectionEventArgs());
+                    }).Start();
                     break;
 			}
 			if (oldRipperState != this._ripperState)
@@ -669,7 +682,9 @@ namespace RenlaNia.Ripper.Wma
 			}
 			catch (Exception e)
 			{
-				System.Diagnostics.Trace.WriteLine(e.Message);
+				//the sample is lost: report it and stop recording
+				base.FireOnError(new ErrorEventArgs(RenlaNiaErrorType.WriteError, e, _info.Name, _info.URL, _info.OutputDirectory));
+				Stop();
 			}
 
 			this._sampleTime += cnsSampleDuration;

@@ -96,6 +96,7 @@ namespace RenlaNia.Ripper.Wmv
             }
             _isLegalStop = true;
             _isError = false;
+            _isStopping = true;   // before the thread starts, so a second Stop does not start another
 
 			Thread thr = new Thread(delegate() { StopInternal();});
 			thr.Start();			
@@ -199,6 +200,7 @@ namespace RenlaNia.Ripper.Wmv
                 }
             }
 			_opened = null;
+            _ripperState = RenlaNiaRipperState.Idle;   // Connected was the probe's, so Start can rip
 
             FireOnBitrate(_bitrateArray);
         }
@@ -394,7 +396,7 @@ namespace RenlaNia.Ripper.Wmv
             }
             catch (Exception e)
             {
-                Trace.WriteLine(e.Message);
+                LogOutput(e.Message);
             }
         }
 		
@@ -560,8 +562,9 @@ namespace RenlaNia.Ripper.Wmv
             {
                 case Status.Opened:
 
-
-                    _ripperState = RenlaNiaRipperState.Connected;
+                    // a failed open leaves the state, so the probe reads no profile
+                    if (hr >= 0)
+                        _ripperState = RenlaNiaRipperState.Connected;
                     _opened.Set();
                     break;
 
@@ -626,8 +629,12 @@ namespace RenlaNia.Ripper.Wmv
                     if (!_isStopping)
                     {
                         _isLegalStop = false;
-                        StopInternal();
-                        FireOnDisconnectedInvoked(new RenlaNia.Data.ConnectionEventArgs());
+                        // stopping waits for Stopped, which comes on this thread: stop on another one
+                        new Thread(delegate()
+                        {
+                            StopInternal();
+                            FireOnDisconnectedInvoked(new RenlaNia.Data.ConnectionEventArgs());
+                        }).Start();
                     }
                     break;
             }
@@ -810,7 +817,9 @@ namespace RenlaNia.Ripper.Wmv
             }
             catch (Exception e)
             {
-                Trace.WriteLine(e.Message);
+                // the sample is lost: report it and stop recording
+                FireOnError(new ErrorEventArgs(RenlaNiaErrorType.Windows, e, _info.Name, _info.URL, _info.OutputDirectory));
+                Stop();
             }
 
             if (wStreamNum == 1)
