@@ -165,6 +165,24 @@ namespace RenlaNia.Tests
         }
 
         [Fact]
+        public void WmaSaysWhyItCannotStart()
+        {
+            string output = Recorder.NewFolder("wmanostart");
+            File.WriteAllText(output + "file", "");
+            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == "Wma"));
+            ripper.Info.OutputDirectory = output + "file/out/";   // the durations file cannot be made
+            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
+            ripper.Info.CuttingStrategyParams = new object[] { 600 };
+            List<string> log = new List<string>();
+            ripper.OnLog += delegate(object sender, string line) { log.Add(line); };
+
+            ripper.Start();
+
+            Assert.Contains(log, l => l.Contains("already exists"));
+            Assert.False(ripper.IsStarted);
+        }
+
+        [Fact]
         public void WmvRecordsBothStreamsAndCutsAtACleanPoint()
         {
             string output = Recorder.NewFolder("wmv");
