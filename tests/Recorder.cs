@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -82,7 +83,7 @@ namespace RenlaNia.Tests
             return folder;
         }
 
-        public IRenlaNiaRipper Add(string name, string typeName, string url, string output, string temp, string strategy, params object[] strategyParams)
+        static StreamerInfo NewInfo(string name, string typeName, string url, string output, string temp, string strategy, object[] strategyParams)
         {
             StreamerInfo info = new StreamerInfo();
             info.Name = name;
@@ -93,8 +94,23 @@ namespace RenlaNia.Tests
             info.ArchiveLifeTime = 7;
             info.CuttingStrategyType = strategy;
             info.CuttingStrategyParams = strategyParams;
-            StreamerInfoManager.AddNew(info);
+            return info;
+        }
+
+        public IRenlaNiaRipper Add(string name, string typeName, string url, string output, string temp, string strategy, params object[] strategyParams)
+        {
+            StreamerInfoManager.AddNew(NewInfo(name, typeName, url, output, temp, strategy, strategyParams));
             return StreamerInfoManager.Rippers[StreamerInfoManager.Rippers.Count - 1];
+        }
+
+        /// <summary>
+        /// A ripper cut by length, outside the ripper list and with no monitor to restart it.
+        /// </summary>
+        public static IRenlaNiaRipper Create(string typeName, string url, string output, string temp, int seconds)
+        {
+            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == typeName));
+            ripper.Info = NewInfo(typeName, typeName, url, output, temp, "CuttingStrategyLength", new object[] { seconds });
+            return ripper;
         }
 
         public static void WaitFor(Func<bool> condition, int seconds)

@@ -140,11 +140,7 @@ namespace RenlaNia.Tests
         public void RecordingGoesOnOnceAFileThatCouldNotBeCreatedCanBe()
         {
             string output = Recorder.NewFolder("blocked");
-            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == "Shoutcast"));
-            ripper.Info.URL = _url;
-            ripper.Info.OutputDirectory = output;
-            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
-            ripper.Info.CuttingStrategyParams = new object[] { 1 };
+            IRenlaNiaRipper ripper = Recorder.Create("Shoutcast", _url, output, "", 1);
             List<string> log = new List<string>();
             ripper.OnLog += delegate(object sender, string line) { lock (log) log.Add(line); };
             ripper.Start();

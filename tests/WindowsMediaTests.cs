@@ -148,12 +148,7 @@ namespace RenlaNia.Tests
         {
             string output = Recorder.NewFolder("unwritable" + type);
             File.WriteAllText(output + "file", "");
-            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == type));
-            ripper.Info.URL = Serve("audio:32");
-            ripper.Info.OutputDirectory = output;
-            ripper.Info.TempDirectory = output + "file/temp/";
-            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
-            ripper.Info.CuttingStrategyParams = new object[] { 600 };
+            IRenlaNiaRipper ripper = Recorder.Create(type, Serve("audio:32"), output, output + "file/temp/", 600);
             List<string> errors = new List<string>();
             ripper.OnError += delegate(object sender, RenlaNia.Data.ErrorEventArgs e) { lock (errors) errors.Add(e.Ex.Message); };
 
@@ -169,10 +164,8 @@ namespace RenlaNia.Tests
         {
             string output = Recorder.NewFolder("wmanostart");
             File.WriteAllText(output + "file", "");
-            IRenlaNiaRipper ripper = (IRenlaNiaRipper)Activator.CreateInstance(StreamerInfoManager.RipperTypes.Single(t => t.Name == "Wma"));
-            ripper.Info.OutputDirectory = output + "file/out/";   // the durations file cannot be made
-            ripper.Info.CuttingStrategyType = "CuttingStrategyLength";
-            ripper.Info.CuttingStrategyParams = new object[] { 600 };
+            // the durations file cannot be made
+            IRenlaNiaRipper ripper = Recorder.Create("Wma", "", output + "file/out/", "", 600);
             List<string> log = new List<string>();
             ripper.OnLog += delegate(object sender, string line) { log.Add(line); };
 
