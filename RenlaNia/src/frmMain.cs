@@ -179,7 +179,7 @@ namespace RenlaNia
         {
             // The direction comes from the button caption, which _timerUI_Tick and
             // gridView1_SelectionChanged keep up to date for the current selection.
-            bool start = (barButtonStart.Caption == "Start") ? true : false;        
+            bool start = barButtonStart.Caption == "Start";
             foreach (IRenlaNiaRipper ripper in GetSelectedRippers())
             {
                 IRenlaNiaConnectionMonitor monitor = GetMonitor(ripper);

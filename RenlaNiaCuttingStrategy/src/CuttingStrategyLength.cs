@@ -44,8 +44,7 @@ namespace RenlaNia.CuttingStrategy
             }
             set
             {
-                object[] args = (object[])value;
-                int.TryParse(args[0].ToString(), out _intervalLength);
+                int.TryParse(value[0].ToString(), out _intervalLength);
             }
         }
 

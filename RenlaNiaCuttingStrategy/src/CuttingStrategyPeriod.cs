@@ -73,9 +73,8 @@ namespace RenlaNia.CuttingStrategy
             }
             set
             {
-                object[] args = (object[])value;
-                _intervalType = (IntervalType)Enum.Parse(typeof(IntervalType), args[0].ToString());
-                int.TryParse(args[1].ToString(), out _intervalLength);
+                _intervalType = (IntervalType)Enum.Parse(typeof(IntervalType), value[0].ToString());
+                int.TryParse(value[1].ToString(), out _intervalLength);
             }
         }
 

@@ -422,9 +422,9 @@ namespace RenlaNia.Ripper.Shoutcast
 			RenlaNia.CuttingStrategy.Factory.CuttingStrategyBuilder builder = vpFactory<IRenlaNiaCuttingStrategy, RenlaNia.CuttingStrategy.Factory.CuttingStrategyBuilder>.Factory.GetBuilder(_info.CuttingStrategyType);
 
 			_cuttingStrategy = builder.Build();
-			var formatParams = new object[((object[])_info.CuttingStrategyParams).Length + 1];
-			for (int i = 0; i < ((object[])_info.CuttingStrategyParams).Length; i++)
-				formatParams[i] = ((object[])_info.CuttingStrategyParams)[i];
+			var formatParams = new object[_info.CuttingStrategyParams.Length + 1];
+			for (int i = 0; i < _info.CuttingStrategyParams.Length; i++)
+				formatParams[i] = _info.CuttingStrategyParams[i];
 			formatParams[formatParams.Length - 1] = _bitrate;
 			_cuttingStrategy.Open(formatParams);
 

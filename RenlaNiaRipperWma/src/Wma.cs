@@ -144,7 +144,7 @@ namespace RenlaNia.Ripper.Wma
 				profile.GetStreamCount(out streamCount);
 				if (streamCount != 0)
 				{
-					streamNumbers = new short[(int)streamCount];
+					streamNumbers = new short[streamCount];
 					this._bitrateArray = new int[streamCount];
 
 					IWMStreamConfig config;

@@ -61,11 +61,11 @@ namespace RenlaNia.Ripper.Wmv
             {
                 var builder = vpFactory<RenlaNia.Data.IRenlaNiaCuttingStrategy, RenlaNia.CuttingStrategy.Factory.CuttingStrategyBuilder>.Factory.GetBuilder(_info.CuttingStrategyType);
                 this._cuttingStrategy = builder.Build();
-                object[] parameters = new object[((object[])_info.CuttingStrategyParams).Length + 1];
+                object[] parameters = new object[_info.CuttingStrategyParams.Length + 1];
 
-                for (int i = 0; i < ((object[])_info.CuttingStrategyParams).Length; i++)
+                for (int i = 0; i < _info.CuttingStrategyParams.Length; i++)
                 {
-                    parameters[i] = ((object[])_info.CuttingStrategyParams)[i];
+                    parameters[i] = _info.CuttingStrategyParams[i];
                 }
                 parameters[parameters.Length - 1] = _info.Bitrate;
                 _cuttingStrategy.Open(parameters);
@@ -178,7 +178,7 @@ namespace RenlaNia.Ripper.Wmv
                     _bitrateArray = new int[1];
                     for (short i = 0; i < lStreamCount; i++)
                     {
-						lProfile.GetStream((int)i, out lStreamConfig);
+						lProfile.GetStream(i, out lStreamConfig);
 					
 						int bitrate;						
 						lStreamConfig.GetBitrate(out bitrate);						
@@ -325,7 +325,7 @@ namespace RenlaNia.Ripper.Wmv
                         int bitrate;
                         IWMStreamConfig streamConfig;
 					
-						_inputProfile.GetStream((int)i, out streamConfig);
+						_inputProfile.GetStream(i, out streamConfig);
 					
 						streamConfig.GetBitrate(out bitrate);						
 												
@@ -711,7 +711,7 @@ namespace RenlaNia.Ripper.Wmv
                     // collect bitrate and settings
                     for (short i = 0; i < lStreamCount; i++)
                     {
-                        lProfile.GetStream((int)i, out lStreamConfig);
+                        lProfile.GetStream(i, out lStreamConfig);
                         int bitrate;
                         lStreamConfig.GetBitrate(out bitrate);
                         info.bitrate += bitrate;
@@ -739,7 +739,7 @@ namespace RenlaNia.Ripper.Wmv
         {
             _writer.EndWriting();
             _writer = null;
-            long duration = (long)_sampleTime / 10000;
+            long duration = _sampleTime / 10000;
             
             _fileNr++;
 
