@@ -144,7 +144,7 @@ namespace RenlaNia.Tests
             Assert.IsType<CuttingStrategyPeriod>(Factory.Create("CuttingStrategyPeriod"));
             Assert.IsType<CuttingStrategyLength>(Factory.Create("CuttingStrategyLength"));
             Assert.IsType<CuttingStrategyFilesize>(Factory.Create("CuttingStrategyFilesize"));
-            Assert.Equal(3, Factory.GetAllBulders().Count);
+            Assert.Equal(3, Factory.GetAllBuilders().Count);
 
             Assert.Throws<InvalidOperationException>(() => Factory.Create("CuttingStrategyUnknown"));
             Assert.Throws<InvalidOperationException>(() => Factory.AddBuilder(new CuttingStrategyLengthBuilder()));

@@ -14,7 +14,7 @@ namespace RenlaNia
     public partial class frmAddchannel : DevExpress.XtraEditors.XtraForm
     {
         List<Type> _types = StreamerInfoManager.RipperTypes;
-        List<CuttingStrategyBuilder> _builders = new List<CuttingStrategyBuilder>(CuttingStrategyFactory.Factory.GetAllBulders());
+        List<CuttingStrategyBuilder> _builders = new List<CuttingStrategyBuilder>(CuttingStrategyFactory.Factory.GetAllBuilders());
         IRenlaNiaCuttingStrategy _strategy;
         IRenlaNiaCuttingStrategyConfig _config;
         IRenlaNiaRipper _bitrateRipper;

@@ -461,21 +461,21 @@ namespace RenlaNia
         {
             ripperGrid.RefreshDataSource();
             ripperGrid.Refresh();
-            bool activeFound = false;
+            bool idleFound = false;
             foreach (IRenlaNiaRipper ripper in GetSelectedRippers())
             {
                 if (ripper != null)
                 {
                     if ((!ripper.IsStarted) && (!ripper.StateString.StartsWith("Retrying")))
                     {
-                        activeFound = true;
+                        idleFound = true;
                         break;
                     }
                 }
             }
             if (GetSelectedRippers().Count == 0)
-                activeFound = true;
-            if (activeFound)
+                idleFound = true;
+            if (idleFound)
             {
                 barButtonStart.Caption = "Start";
             }
@@ -548,16 +548,16 @@ namespace RenlaNia
             
             // Bitrate is divided by 8, multiplied by the 86400 seconds in a day, then divided by
             // 1024; for example, 128 gives 16 * 86400 / 1024 = 1350.
-            int twMbit = (((bitrate/8) * 60 * 60 * 24) / 1024);
+            int dailyConsumption = (((bitrate/8) * 60 * 60 * 24) / 1024);
 
-            string nap = string.Empty;
+            string daysLeft = string.Empty;
             // Integer division makes any total bitrate below 8 count as zero, which shows
             // "infinite" days.
             if (bitrate / 8 != 0)
-                nap = ((freespace * 1024) / (bitrate / 8) / 60 / 60 / 24).ToString();
+                daysLeft = ((freespace * 1024) / (bitrate / 8) / 60 / 60 / 24).ToString();
             else
-                nap = "infinite";
-                barStaticItem1.Caption = "Bitrate: " + bitrate.ToString() + " KB/s" + "\t\t" + "Disk left: " + freespace + " MB" + "\t\t" + "Daily consumption: " + twMbit.ToString() + " MB" + "\t\t" + "Days left: " + nap + "\t\tStreams: " + StreamerInfoManager.Rippers.Count.ToString() + "\t\tRunning: " + running.ToString() + "\t\tRetrying: " + retrying.ToString();
+                daysLeft = "infinite";
+                barStaticItem1.Caption = "Bitrate: " + bitrate.ToString() + " KB/s" + "\t\t" + "Disk left: " + freespace + " MB" + "\t\t" + "Daily consumption: " + dailyConsumption.ToString() + " MB" + "\t\t" + "Days left: " + daysLeft + "\t\tStreams: " + StreamerInfoManager.Rippers.Count.ToString() + "\t\tRunning: " + running.ToString() + "\t\tRetrying: " + retrying.ToString();
 
             
         }
@@ -568,18 +568,18 @@ namespace RenlaNia
         /// </summary>
         private void gridView1_SelectionChanged(object sender, DevExpress.Data.SelectionChangedEventArgs e)
         {
-            bool activeFound = false;
+            bool idleFound = false;
             foreach (IRenlaNiaRipper ripper in GetSelectedRippers())
             {
                 if (ripper != null)
                 {
                     if (!ripper.IsStarted)
                     {
-                        activeFound = true;
+                        idleFound = true;
                     }
                 }
             }
-            if (activeFound)
+            if (idleFound)
             {
                 barButtonStart.Caption = "Start";
             }

@@ -6,7 +6,7 @@ namespace RenlaNia.Data
     {
         void AddBuilder(TBuilder builder);
 
-        void AddBuilder(TBuilder builder, bool repalce);
+        void AddBuilder(TBuilder builder, bool replace);
 
         TBuilder GetBuilder(string type);
 
@@ -14,8 +14,8 @@ namespace RenlaNia.Data
 
         TObj Create(string type, object[] constructorValues);
 
-        System.Collections.Generic.ICollection<TBuilder> GetAllBulders();
+        System.Collections.Generic.ICollection<TBuilder> GetAllBuilders();
 
-        System.Collections.Generic.ICollection<string> GetAllBulderTypes();
+        System.Collections.Generic.ICollection<string> GetAllBuilderTypes();
     }
 }

@@ -6,7 +6,7 @@ namespace RenlaNia.Data
     public class CBaseFactory<TObj, TBuilder> : IBaseFactory<TObj, TBuilder>
         where TBuilder: IBaseBuilder<TObj>
     {
-        protected Dictionary<string, TBuilder> m_Buiders = new Dictionary<string, TBuilder>();
+        protected Dictionary<string, TBuilder> m_Builders = new Dictionary<string, TBuilder>();
         public CBaseFactory()
         {
 
@@ -14,9 +14,9 @@ namespace RenlaNia.Data
 
         public virtual void AddBuilder(TBuilder builder)
         {
-            if (!m_Buiders.ContainsKey(builder.Type))
+            if (!m_Builders.ContainsKey(builder.Type))
             {
-                m_Buiders.Add(builder.Type, builder);
+                m_Builders.Add(builder.Type, builder);
             }
             else
             {
@@ -24,21 +24,21 @@ namespace RenlaNia.Data
                 throw new InvalidOperationException(errMsg);
             }
         }
-        public virtual void AddBuilder(TBuilder builder, bool repalce)
+        public virtual void AddBuilder(TBuilder builder, bool replace)
         {
-            if (!repalce)
+            if (!replace)
             {
                 AddBuilder(builder);
             }
             else
             {
-                if (!m_Buiders.ContainsKey(builder.Type))
+                if (!m_Builders.ContainsKey(builder.Type))
                 {
-                    m_Buiders.Add(builder.Type, builder);
+                    m_Builders.Add(builder.Type, builder);
                 }
                 else
                 {
-                    m_Buiders[builder.Type] = builder;
+                    m_Builders[builder.Type] = builder;
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace RenlaNia.Data
         public virtual TBuilder GetBuilder(string type)
         {
             TBuilder builder = default(TBuilder);
-            m_Buiders.TryGetValue(type, out builder);
+            m_Builders.TryGetValue(type, out builder);
 
             return builder;
         }
@@ -83,14 +83,14 @@ namespace RenlaNia.Data
 
 
 
-        public virtual ICollection<TBuilder> GetAllBulders()
+        public virtual ICollection<TBuilder> GetAllBuilders()
         {
-            return m_Buiders.Values;
+            return m_Builders.Values;
         }
 
-        public virtual ICollection<string> GetAllBulderTypes()
+        public virtual ICollection<string> GetAllBuilderTypes()
         {
-            return m_Buiders.Keys;
+            return m_Builders.Keys;
         }
     }
 

@@ -143,7 +143,7 @@ namespace RenlaNia.Data
             
             // set up copy process
             OnCopyLog cpLog = param._copyLog;
-            OnCopyFinished cpFinfished = param._copyFinished;
+            OnCopyFinished cpFinished = param._copyFinished;
             int miliseconds = param.MiliSeconds;
 
             if (!File.Exists(sourceFile))
@@ -233,10 +233,10 @@ namespace RenlaNia.Data
                         Path.GetDirectoryName(destFile)));
 
                 }
-                if (cpFinfished != null)
+                if (cpFinished != null)
                 {
                     if (success)
-                        cpFinfished(Path.GetFileName(destFile), miliseconds);
+                        cpFinished(Path.GetFileName(destFile), miliseconds);
                 }
             }
         }

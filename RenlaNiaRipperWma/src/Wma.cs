@@ -289,8 +289,8 @@ namespace RenlaNia.Ripper.Wma
 				{
 					IWMStreamConfig config;
 					short streamNumber = 0;
-					int minBitrate = 0;
-					int isValidBitrate = 0;
+					int highestBitrate = 0;
+					int chosenBitrate = 0;
 					
                     short[] streamNumbers=GetStreamNumbers(_streamCount);
 
@@ -311,14 +311,14 @@ namespace RenlaNia.Ripper.Wma
 
 						if (this._info.Bitrate == 0 || this._info.Bitrate == -1)
 						{	// pick the highest bitrate
-							if (bitRate > minBitrate)
+							if (bitRate > highestBitrate)
 							{
 								streamNumber = streamNr;
-								isValidBitrate = bitRate / 1000;
-								minBitrate = bitRate;
+								chosenBitrate = bitRate / 1000;
+								highestBitrate = bitRate;
 
 								//save bitrate of the current stream
-                                this._bitrateKbps = bitRate;
+                                this._streamBitrate = bitRate;
 
 								this._outputProfile = this.GetEmptyProfile();
 								this._outputProfile.AddStream(config);
@@ -328,10 +328,10 @@ namespace RenlaNia.Ripper.Wma
 						if (bitRate / 1000 == this._info.Bitrate)
 						{	// pick the selected bitrate
 							streamNumber = streamNr;
-							isValidBitrate = this._info.Bitrate;
+							chosenBitrate = this._info.Bitrate;
 
 							//save bitrate of the current stream
-                            this._bitrateKbps = bitRate;
+                            this._streamBitrate = bitRate;
 
 							this._outputProfile = this.GetEmptyProfile();
 							this._outputProfile.AddStream(config);
@@ -340,7 +340,7 @@ namespace RenlaNia.Ripper.Wma
 						}
 					}
 
-					this._info.Bitrate = isValidBitrate;
+					this._info.Bitrate = chosenBitrate;
 					this._streamNumber = streamNumber;
 
 
@@ -364,7 +364,7 @@ namespace RenlaNia.Ripper.Wma
                         advanced.SetStreamsSelected((short)_streamCount, streamNumbers, choice);
                     }
 
-					this.LogOutput("stream #" + streamNumber.ToString() + " has bitrate=" + isValidBitrate.ToString());
+					this.LogOutput("stream #" + streamNumber.ToString() + " has bitrate=" + chosenBitrate.ToString());
 
 
                     _reader.Start(0, 0, 1.0f, IntPtr.Zero);
@@ -497,10 +497,10 @@ namespace RenlaNia.Ripper.Wma
 			byte[] infoData = null;
 
             IWMHeaderInfo3 source = null;
-            IWMHeaderInfo3 destiny = null;
+            IWMHeaderInfo3 destination = null;
 
             source = this._reader as IWMHeaderInfo3;
-            destiny = this._writer as IWMHeaderInfo3;
+            destination = this._writer as IWMHeaderInfo3;
 
 			source.GetCodecInfoCount(out count);
 
@@ -520,7 +520,7 @@ namespace RenlaNia.Ripper.Wma
                     infoData = new byte[infoDataLen];
 
                     source.GetCodecInfo(i, ref infoNameLen, InfoName, ref infoDescriptionLen, InfoDescription, out type, ref infoDataLen, infoData);
-                    destiny.AddCodecInfo(InfoName.ToString(), InfoDescription.ToString(), type, infoDataLen, infoData);
+                    destination.AddCodecInfo(InfoName.ToString(), InfoDescription.ToString(), type, infoDataLen, infoData);
                 }
                 catch (Exception)
                 {
@@ -741,7 +741,7 @@ namespace RenlaNia.Ripper.Wma
         bool _isLegalStop;
 		RenlaNiaRipperState               _desiredState;
         short _streamNumber = 0;
-        int _bitrateKbps = 0;
+        int _streamBitrate = 0;
         bool _wmaInternalError;
         bool _isStopping;
         private bool _bufferedOnce;

@@ -681,10 +681,10 @@ namespace RenlaNia.Ripper.Wmv
             info.bitrate = 0;
 
             _opened = new AutoResetEvent(false);
-            IWMReader pReadr;
-            WMUtils.WMCreateReader(IntPtr.Zero, 0, out pReadr);
+            IWMReader pReader;
+            WMUtils.WMCreateReader(IntPtr.Zero, 0, out pReader);
 
-            pReadr.Open(_info.URL, this, IntPtr.Zero);
+            pReader.Open(_info.URL, this, IntPtr.Zero);
             
             _opened.WaitOne();
 
@@ -698,9 +698,9 @@ namespace RenlaNia.Ripper.Wmv
                 int lStreamCount = 0;
                 IWMProfile lProfile;
 
-                lProfile = (IWMProfile)pReadr;
+                lProfile = (IWMProfile)pReader;
 
-                info.profile = (IWMProfile) pReadr;
+                info.profile = (IWMProfile) pReader;
 
                 lProfile.GetStreamCount(out lStreamCount);
                 this._streamCount = lStreamCount;
@@ -722,7 +722,7 @@ namespace RenlaNia.Ripper.Wmv
                     }
 
                     // get codec information
-                    IWMHeaderInfo header = (IWMHeaderInfo)pReadr;
+                    IWMHeaderInfo header = (IWMHeaderInfo)pReader;
                     RenlaNiaCodecInfo audio;
                     RenlaNiaCodecInfo video;
 
