@@ -313,7 +313,7 @@ namespace RenlaNia.Data
                 rd = null;
             }
 
-            // check if there are are files that are not YET para there...
+            // queue the files left in the temp folders that are not queued yet
             IRenlaNiaRipper[] rippers;
             lock (StreamerInfoManager.Rippers)
                 rippers = StreamerInfoManager.Rippers.ToArray();
